@@ -154,7 +154,7 @@ namespace M3060_Update_Application
             UpdateResults.NumFilesTotal = 0;
             UpdateResults.NumFilesUpdated = 0;
 
-            if (string.Compare(UpdateFile, (DiskName + "\\" + M3060_UPDATE_DIRECTORY_NAME)) == 0)
+            if (string.Compare(UpdateFile, Path.Combine(DiskName, M3060_UPDATE_DIRECTORY_NAME)) == 0)
             {
                 UpdateThread = new Thread(new ThreadStart(ParseUpdateDirectory));
             }
@@ -521,7 +521,7 @@ namespace M3060_Update_Application
         private static void CreateDirectoryPaths(string DestinationPath)
         {
             string FullString = DestinationPath;
-            string[] DirPaths= FullString.Split('\\');
+            string[] DirPaths= FullString.Split('\\', '/');
             string BuildString = "";
 
             if (DirPaths.Length > 1)

@@ -7,6 +7,7 @@ using System.Text;
 using System.Windows.Forms;
 using OpenNETCF.Windows.Forms;
 using OpenNETCF.ToolHelp;
+using M3060.Drivers;
 
 namespace M3060_Update_Application
 {
@@ -35,6 +36,9 @@ namespace M3060_Update_Application
         private DriverInterface alnerex_stream;
 
         private string DiskName;
+        // The full path of each list item, at the same index; the list shows only the last
+        // MAXIMUM_LISTBOX_STRING_LENGTH characters.
+        private System.Collections.Generic.List<string> UpdatePaths = new System.Collections.Generic.List<string>();
         private IntPtr shutdown_request_handle;
         private IntPtr pullpower_request_handle;
 
@@ -134,6 +138,7 @@ namespace M3060_Update_Application
                         }
 
                         lstUpdateFiles.Items.Add(update_file.Substring(temp_length));
+                        UpdatePaths.Add(update_file);
                     }
                 }
 
@@ -144,9 +149,10 @@ namespace M3060_Update_Application
                 {
                     // Only a directory named exactly "M3060 Update" at the root of the disk is
                     // offered, and the comparison is case-sensitive.
-                    if (String.Compare (update_directory, (DiskName + @"\M3060 Update") ) == 0)
+                    if (String.Compare (update_directory, Path.Combine(DiskName, USB_CF_Update.M3060_UPDATE_DIRECTORY_NAME) ) == 0)
                     {
                         lstUpdateFiles.Items.Add(update_directory);
+                        UpdatePaths.Add(update_directory);
                     }
                 }
 
@@ -281,9 +287,8 @@ namespace M3060_Update_Application
             tmrProgressTimer.Enabled = true;
             this.Refresh();
 
-            // The selected item's text is the name shown in the list, which may be the last 48
-            // characters of the path or the update directory.
-            USB_CF_Update.UpdateSystem(lstUpdateFiles.Items[lstUpdateFiles.SelectedIndex].Text, DiskName);
+            // The selected item's full path: a package file or the update directory.
+            USB_CF_Update.UpdateSystem(UpdatePaths[lstUpdateFiles.SelectedIndex], DiskName);
 
         }
 
@@ -487,9 +492,9 @@ namespace M3060_Update_Application
             }
             else
             {
-                // Bits 2 and 3 (values 4 and 8) of ErrorCode count as warnings only. ErrorCode 12
-                // shows the bootloader warning, while 13 has bit 0 set and shows the read/write
-                // error.
+                // Bits 2 and 3 (values 4 and 8) of ErrorCode count as warnings only. ErrorCode 8
+                // (CONFIG records) shows the configuration warning, 4 and 12 the bootloader
+                // warning, while 13 has bit 0 set and shows the read/write error.
                 int Warning_Bits = (1 << 2) | (1 << 3);
 
                 
@@ -498,6 +503,10 @@ namespace M3060_Update_Application
                     lblUpdateStatus.Text = "Update Completed Successfully";
                     pbUpdateProgress.Value = pbUpdateProgress.Maximum;
                     pbUpdateProgress.Update();
+                }
+                else if (USB_CF_Update.UpdateResults.ErrorCode == USB_CF_Update.ERROR_CODE_SCRIPT_UPDATE_INCOMPLETE)
+                {
+                    lblUpdateStatus.Text = "Warning... Configuration update cannot be completed through USB or Compact Flash";
                 }
                 else if ((USB_CF_Update.UpdateResults.ErrorCode & ~(Warning_Bits)) == 0)
                 {

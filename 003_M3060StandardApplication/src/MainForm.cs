@@ -44,7 +44,7 @@ namespace M3060StandardApplication
 		private PictureBox pbUpperDashes;
 		private PictureBox pbLowerDashes;
 
-		private ScaleDevice scale = new ScaleDevice();
+		private Scale scale = new Scale();
 		private MsgBox msgBox = new MsgBox();
 
 		private Timer displayMessageTimer;
@@ -185,7 +185,7 @@ namespace M3060StandardApplication
             this.lblWeight.Font = new System.Drawing.Font("Arial", 110F, System.Drawing.FontStyle.Regular);
             this.lblWeight.Location = new System.Drawing.Point(143, 95);
             this.lblWeight.Name = "lblWeight";
-            this.lblWeight.Size = new System.Drawing.Size(527, 160);
+            this.lblWeight.Size = new System.Drawing.Size(527, 175);
             this.lblWeight.Text = "ABCDE.FG";
             this.lblWeight.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
@@ -446,9 +446,9 @@ namespace M3060StandardApplication
 			rd40Com3.Input3_Event += new System.EventHandler(this.rd40_Input3_Event);
 			rd40Com3.Input2_LongPressEvent += new System.EventHandler(this.rd40_Input2_LongPressEvent);
 
-			scale.UpdateEvent += new ScaleDevice.UpdateDelegate(this.scale_UpdateEvent);
-			scale.TareCompleteEvent += new ScaleDevice.TareCompleteDelegate(this.scale_TareCompleteEvent);
-			scale.PrintCompleteEvent += new ScaleDevice.PrintCompleteDelegate(this.scale_PrintCompleteEvent);
+			scale.DisplayUpdateEvent += new Scale.DisplayUpdateDelegate(this.scale_UpdateEvent);
+			scale.TareCompleteEvent += new Scale.TareCompleteDelegate(this.scale_TareCompleteEvent);
+			scale.PrintCompleteEvent += new Scale.PrintCompleteDelegate(this.scale_PrintCompleteEvent);
 
 			notify.EnterMenusEvent += new System.EventHandler(this.notify_EnterMenusEvent);
 			notify.ExitMenusEvent += new System.EventHandler(this.notify_ExitMenusEvent);
@@ -480,37 +480,43 @@ namespace M3060StandardApplication
 			powerControl.Dispose();
 			powerControl = null;
 
-			scale.UpdateEvent -= new ScaleDevice.UpdateDelegate(this.scale_UpdateEvent);
-			scale.TareCompleteEvent -= new ScaleDevice.TareCompleteDelegate(this.scale_TareCompleteEvent);
-			scale.PrintCompleteEvent -= new ScaleDevice.PrintCompleteDelegate(this.scale_PrintCompleteEvent);
+			scale.DisplayUpdateEvent -= new Scale.DisplayUpdateDelegate(this.scale_UpdateEvent);
+			scale.TareCompleteEvent -= new Scale.TareCompleteDelegate(this.scale_TareCompleteEvent);
+			scale.PrintCompleteEvent -= new Scale.PrintCompleteDelegate(this.scale_PrintCompleteEvent);
 			// The scale is disposed before the RD40 objects that were given it in their
 			// constructors.
 			scale.Dispose();
 			scale = null;
 
-			rd40Com2.HoldKey_ShortPressEvent -= new System.EventHandler(this.rd40_HoldKey_ShortPressEvent);
-			rd40Com2.GrossKey_ShortPressEvent -= new System.EventHandler(this.rd40_GrossKey_ShortPressEvent);
-			rd40Com2.PrintKey_ShortPressEvent -= new System.EventHandler(this.rd40_PrintKey_ShortPressEvent);
-			rd40Com2.TareKey_ShortPressEvent -= new System.EventHandler(this.rd40_TareKey_ShortPressEvent);
-			rd40Com2.ZeroKey_ShortPressEvent -= new System.EventHandler(this.rd40_ZeroKey_ShortPressEvent);
-			rd40Com2.Input1_Event -= new System.EventHandler(this.rd40_Input1_Event);
-			rd40Com2.Input2_Event -= new System.EventHandler(this.rd40_Input2_Event);
-			rd40Com2.Input3_Event -= new System.EventHandler(this.rd40_Input3_Event);
-			rd40Com2.Input2_LongPressEvent -= new System.EventHandler(this.rd40_Input2_LongPressEvent);
-			rd40Com2.Dispose();
-			rd40Com2 = null;
+			if (rd40Com2 != null)
+			{
+				rd40Com2.HoldKey_ShortPressEvent -= new System.EventHandler(this.rd40_HoldKey_ShortPressEvent);
+				rd40Com2.GrossKey_ShortPressEvent -= new System.EventHandler(this.rd40_GrossKey_ShortPressEvent);
+				rd40Com2.PrintKey_ShortPressEvent -= new System.EventHandler(this.rd40_PrintKey_ShortPressEvent);
+				rd40Com2.TareKey_ShortPressEvent -= new System.EventHandler(this.rd40_TareKey_ShortPressEvent);
+				rd40Com2.ZeroKey_ShortPressEvent -= new System.EventHandler(this.rd40_ZeroKey_ShortPressEvent);
+				rd40Com2.Input1_Event -= new System.EventHandler(this.rd40_Input1_Event);
+				rd40Com2.Input2_Event -= new System.EventHandler(this.rd40_Input2_Event);
+				rd40Com2.Input3_Event -= new System.EventHandler(this.rd40_Input3_Event);
+				rd40Com2.Input2_LongPressEvent -= new System.EventHandler(this.rd40_Input2_LongPressEvent);
+				rd40Com2.Dispose();
+				rd40Com2 = null;
+			}
 
-			rd40Com3.HoldKey_ShortPressEvent -= new System.EventHandler(this.rd40_HoldKey_ShortPressEvent);
-			rd40Com3.GrossKey_ShortPressEvent -= new System.EventHandler(this.rd40_GrossKey_ShortPressEvent);
-			rd40Com3.PrintKey_ShortPressEvent -= new System.EventHandler(this.rd40_PrintKey_ShortPressEvent);
-			rd40Com3.TareKey_ShortPressEvent -= new System.EventHandler(this.rd40_TareKey_ShortPressEvent);
-			rd40Com3.ZeroKey_ShortPressEvent -= new System.EventHandler(this.rd40_ZeroKey_ShortPressEvent);
-			rd40Com3.Input1_Event -= new System.EventHandler(this.rd40_Input1_Event);
-			rd40Com3.Input2_Event -= new System.EventHandler(this.rd40_Input2_Event);
-			rd40Com3.Input3_Event -= new System.EventHandler(this.rd40_Input3_Event);
-			rd40Com3.Input2_LongPressEvent -= new System.EventHandler(this.rd40_Input2_LongPressEvent);
-			rd40Com3.Dispose();
-			rd40Com3 = null;
+			if (rd40Com3 != null)
+			{
+				rd40Com3.HoldKey_ShortPressEvent -= new System.EventHandler(this.rd40_HoldKey_ShortPressEvent);
+				rd40Com3.GrossKey_ShortPressEvent -= new System.EventHandler(this.rd40_GrossKey_ShortPressEvent);
+				rd40Com3.PrintKey_ShortPressEvent -= new System.EventHandler(this.rd40_PrintKey_ShortPressEvent);
+				rd40Com3.TareKey_ShortPressEvent -= new System.EventHandler(this.rd40_TareKey_ShortPressEvent);
+				rd40Com3.ZeroKey_ShortPressEvent -= new System.EventHandler(this.rd40_ZeroKey_ShortPressEvent);
+				rd40Com3.Input1_Event -= new System.EventHandler(this.rd40_Input1_Event);
+				rd40Com3.Input2_Event -= new System.EventHandler(this.rd40_Input2_Event);
+				rd40Com3.Input3_Event -= new System.EventHandler(this.rd40_Input3_Event);
+				rd40Com3.Input2_LongPressEvent -= new System.EventHandler(this.rd40_Input2_LongPressEvent);
+				rd40Com3.Dispose();
+				rd40Com3 = null;
+			}
 
 			serialPort1.DeInit();
 			serialPort2.DeInit();
@@ -617,36 +623,40 @@ namespace M3060StandardApplication
 			this.Close();
 		}
 
-		private void scale_PrintCompleteEvent(object sender, ScaleDevice.PrintRequestEventArgs eventArgs)
+		private void scale_PrintCompleteEvent(object sender, ScalePrintRequestEventArgs eventArgs)
 		{
 			if (this.InvokeRequired)
 			{
 				// Invoke keeps the message box, timer and serial writes on the UI thread.
-				this.Invoke(new ScaleDevice.PrintCompleteDelegate(this.scale_PrintCompleteEvent), new object[] {sender, eventArgs});
+				this.Invoke(new Scale.PrintCompleteDelegate(this.scale_PrintCompleteEvent), new object[] {sender, eventArgs});
 				return;
 			}
 
 			// Any result not listed here shows no message.
 			switch (eventArgs.Result)
 			{
-				case ScaleDevice.PRINT_REQUEST_RESULTS.INVALID_DRIVER:
-					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.BTN2_OK, MsgBox.MsgBoxIconEnumerations.ICON_EXCLAMATION, "There was a problem with the Scale Driver.", 2);
+				case PRINT_REQUEST_RESULTS.DRIVER_ERROR:
+					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.Warning, "There was a problem with the Scale Driver.", 2);
 					msgBox.Show();
 					break;
-				case ScaleDevice.PRINT_REQUEST_RESULTS.ACTIVE_MOTION:
-					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.BTN2_OK, MsgBox.MsgBoxIconEnumerations.ICON_EXCLAMATION, "Cannot Print while in Motion.", 2);
+				case PRINT_REQUEST_RESULTS.MOTION_ERROR:
+					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.Warning, "Cannot Print while in Motion.", 2);
 					msgBox.Show();
 					break;
-				case ScaleDevice.PRINT_REQUEST_RESULTS.SUCCESS:
-					msgBox.Init("Print", MsgBox.MsgBoxButtons.BTN2_OK, MsgBox.MsgBoxIconEnumerations.ICON_EXCLAMATION, "Print Success.", 2);
+				case PRINT_REQUEST_RESULTS.NO_ERROR:
+					msgBox.Init("Print", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.Warning, "Print Success.", 2);
 					msgBox.Show();
 
 					// Both remote displays switch to message mode showing "Print";
 					// displayMessageTimer puts them back to normal after its 5000 ms interval.
-					rd40Com2.Mode = RD40.MODE.MESSAGE;
-					rd40Com3.Mode = RD40.MODE.MESSAGE;
-					rd40Com2.Message = "Print";
-					rd40Com3.Message = "Print";
+					// The RD40 objects are null while the menus hold the ports.
+					if (rd40Com2 != null)
+					{
+						rd40Com2.Mode = RD40.MODE.MESSAGE;
+						rd40Com3.Mode = RD40.MODE.MESSAGE;
+						rd40Com2.Message = "Print";
+						rd40Com3.Message = "Print";
+					}
 					displayMessageTimer.Enabled = true;
 
 					// The ticket goes out on COM1 as four CRLF lines: date and time, then gross,
@@ -657,28 +667,28 @@ namespace M3060StandardApplication
 					serialPort1.Send("T: " + eventArgs.RequestData.Tare + " " + scale.GetUnitName(eventArgs.RequestData.CurrentUnitOfMeasure) + "\r\n");
 					serialPort1.Send("N: " + eventArgs.RequestData.Net + " " + scale.GetUnitName(eventArgs.RequestData.CurrentUnitOfMeasure) + "\r\n\n");
 					break;
-				case ScaleDevice.PRINT_REQUEST_RESULTS.ACTIVE_OVERLOAD:
-					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.BTN2_OK, MsgBox.MsgBoxIconEnumerations.ICON_EXCLAMATION, "Cannot Print while in Overload.", 2);
+				case PRINT_REQUEST_RESULTS.OVERLOAD_ERROR:
+					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.Warning, "Cannot Print while in Overload.", 2);
 					msgBox.Show();
 					break;
-				case ScaleDevice.PRINT_REQUEST_RESULTS.NO_MOTION:
-					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.BTN2_OK, MsgBox.MsgBoxIconEnumerations.ICON_EXCLAMATION, "Must return to zero before printing again.", 2);
+				case PRINT_REQUEST_RESULTS.RETURN_TO_ZERO_ERROR:
+					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.Warning, "Must return to zero before printing again.", 2);
 					msgBox.Show();
 					break;
-				case ScaleDevice.PRINT_REQUEST_RESULTS.ACTIVE_UNDERLOAD:
-					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.BTN2_OK, MsgBox.MsgBoxIconEnumerations.ICON_EXCLAMATION, "Cannot Print while in Underload.", 2);
+				case PRINT_REQUEST_RESULTS.UNDERLOAD_ERROR:
+					msgBox.Init("Can't Print", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.Warning, "Cannot Print while in Underload.", 2);
 					msgBox.Show();
 					break;
 			}
 		}
 
-		private void scale_TareCompleteEvent(object sender, ScaleDevice.TareRequestEventArgs eventArgs)
+		private void scale_TareCompleteEvent(object sender, ScaleTareRequestEventArgs eventArgs)
 		{
 			string msg;
 
 			if (this.InvokeRequired)
 			{
-				this.Invoke(new ScaleDevice.TareCompleteDelegate(this.scale_TareCompleteEvent), new object[] {sender, eventArgs});
+				this.Invoke(new Scale.TareCompleteDelegate(this.scale_TareCompleteEvent), new object[] {sender, eventArgs});
 				return;
 			}
 
@@ -686,31 +696,31 @@ namespace M3060StandardApplication
 
 			switch (eventArgs.Result)
 			{
-				case ScaleDevice.TARE_REQUEST_RESULTS.INVALID_DRIVER:
+				case TARE_REQUEST_RESULTS.DRIVER_ERROR:
 					msg = "There was a problem with the Scale Driver.";
 					break;
 
-				case ScaleDevice.TARE_REQUEST_RESULTS.ACTIVE_MOTION:
+				case TARE_REQUEST_RESULTS.MOTION_ERROR:
 					msg = "Cannot Tare while in Motion.";
 					break;
 
-				case ScaleDevice.TARE_REQUEST_RESULTS.ACTIVE_NETWEIGHT_LT_ZERO:
+				case TARE_REQUEST_RESULTS.NEGATIVE_WEIGHT_ERROR:
 					msg = "Cannot Tare a negative weight.";
 					break;
 
-				case ScaleDevice.TARE_REQUEST_RESULTS.ACTIVE_OVERLOAD:
+				case TARE_REQUEST_RESULTS.OVERLOAD_ERROR:
 					msg = "Cannot Tare while in Overload.";
 					break;
 
-				case ScaleDevice.TARE_REQUEST_RESULTS.ACTIVE_OVERSCALE:
+				case TARE_REQUEST_RESULTS.OVER_CAPACITY_ERROR:
 					msg = "Cannot Tare while over capacity.";
 					break;
 
-				case ScaleDevice.TARE_REQUEST_RESULTS.ACTIVE_UNDERLOAD:
+				case TARE_REQUEST_RESULTS.UNDERLOAD_ERROR:
 					msg = "Cannot Tare while in Underload.";
 					break;
 
-				case ScaleDevice.TARE_REQUEST_RESULTS.SUCCESS:
+				case TARE_REQUEST_RESULTS.NO_ERROR:
 					break;
 
 			}
@@ -718,19 +728,19 @@ namespace M3060StandardApplication
 			// An empty msg means success or a result not listed above, and no box is shown.
 			if (msg != "")
 			{
-				msgBox.Init("Can't Tare", MsgBox.MsgBoxButtons.BTN2_OK, MsgBox.MsgBoxIconEnumerations.ICON_EXCLAMATION, msg, 2);
+				msgBox.Init("Can't Tare", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.Warning, msg, 2);
 				msgBox.Show();
 			}
 		}
 
-		private void scale_UpdateEvent(object sender, ScaleDevice.UpdateEventArgs eventArgs)
+		private void scale_UpdateEvent(object sender, DisplayUpdateEventArgs eventArgs)
 		{
 
 			if (this.InvokeRequired)
 			{
 				// Scale updates can arrive off the UI thread; Invoke blocks the caller until the
 				// controls are updated here.
-				this.Invoke(new ScaleDevice.UpdateDelegate(this.scale_UpdateEvent), new object[] {sender, eventArgs});
+				this.Invoke(new Scale.DisplayUpdateDelegate(this.scale_UpdateEvent), new object[] {sender, eventArgs});
 				return;
 			}
 
@@ -767,13 +777,13 @@ namespace M3060StandardApplication
 				{
 					pbUpperDashes.Visible = false;
 					pbLowerDashes.Visible = false;
-					if (eventArgs.RequestData.ActiveValueType == ScaleDevice.VALUE_TYPE.GROSS)
+					if (eventArgs.RequestData.ActiveValueType == VALUE_TYPE.GROSS)
 					{
 						GrossActive = true;
 						pbGrossAnna.Visible = true;
 						pbNetAnna.Visible = false;
 					}
-					else if (eventArgs.RequestData.ActiveValueType == ScaleDevice.VALUE_TYPE.NET)
+					else if (eventArgs.RequestData.ActiveValueType == VALUE_TYPE.NET)
 					{
 						GrossActive = false;
 						pbGrossAnna.Visible = false;
@@ -792,8 +802,8 @@ namespace M3060StandardApplication
 				// range.
 				pbCenterZeroAnna.Visible = eventArgs.RequestData.CenterZero;
 				pbMotionAnna.Visible = eventArgs.RequestData.Motion;
-				pbLbAnna.Visible = (eventArgs.RequestData.CurrentUnitOfMeasure == ScaleDevice.UNITS.UNIT_LB);
-				pbKgAnna.Visible = (eventArgs.RequestData.CurrentUnitOfMeasure == ScaleDevice.UNITS.UNIT_KG);
+				pbLbAnna.Visible = (eventArgs.RequestData.CurrentUnitOfMeasure == UNITS.LB);
+				pbKgAnna.Visible = (eventArgs.RequestData.CurrentUnitOfMeasure == UNITS.KG);
 
 			}
 			catch (Exception)
@@ -937,7 +947,7 @@ namespace M3060StandardApplication
 				}
 				else
 				{
-					msgBox.Init("Can't Zero", MsgBox.MsgBoxButtons.BTN2_OK, MsgBox.MsgBoxIconEnumerations.ICON_EXCLAMATION, "Must switch to Gross Mode before Zeroing.", 2);
+					msgBox.Init("Can't Zero", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.Warning, "Must switch to Gross Mode before Zeroing.", 2);
 					msgBox.Show();
 				}
 
@@ -955,7 +965,7 @@ namespace M3060StandardApplication
 				}
 				// Always cycles at least once. When Net is showing it cycles twice, so from Net
 				// (or any type other than Gross) the result depends on the cycle order inside
-				// ScaleDevice, not on a fixed Gross/Net swap. Shown from Gross, one cycle moves to
+				// the scale, not on a fixed Gross/Net swap. Shown from Gross, one cycle moves to
 				// the next type.
 				this.scale.CycleActiveType();
 			}
@@ -968,8 +978,11 @@ namespace M3060StandardApplication
 		/// </summary>
 		private void displayMessageTimer_Tick(object sender, System.EventArgs e)
 		{
-			rd40Com2.Mode = RD40.MODE.NORMAL;
-			rd40Com3.Mode = RD40.MODE.NORMAL;
+			if (rd40Com2 != null)
+			{
+				rd40Com2.Mode = RD40.MODE.NORMAL;
+				rd40Com3.Mode = RD40.MODE.NORMAL;
+			}
 
 			displayMessageTimer.Enabled = false;
 		}

@@ -255,19 +255,6 @@ namespace M3060_Menus
             Disabled = 0,
             Enabled = 1
         };
-        public enum CLIENT_SERVER
-        {
-            Disable = 0,
-            Client = 1,
-            Server = 2
-        };
-        public enum WIFI_CONFIG_SELECT
-        {
-            Standard = 0,
-            APPLICATION_1 = 1,
-            APPLICATION_2 = 2,
-            APPLICATION_3 = 3
-        };
         public enum INFRASTRUCTURE_SELECT
         {
             Adhoc = 0,
@@ -1118,9 +1105,10 @@ namespace M3060_Menus
                                 langChanged = true;
                             }
 
-                            // The tag is the class name without "Configuration" plus the field
-                            // name without "m_". Example: "Scale.Division".
-                            string tag_name = ot.Name.Replace("Configuration", "") + "." + osubfield_info.Name.Replace("m_", "");
+                            // The tag is the public field name without "m_" and "Configuration"
+                            // plus the field name without "m_". Example: "Scale.Division",
+                            // "ComPort1.Baud".
+                            string tag_name = nFieldInfo.Name.Replace("m_", "").Replace("Configuration", "") + "." + osubfield_info.Name.Replace("m_", "");
                             // When the fields come from a base type, the tag is prefixed with the
                             // declared type of the public field so the two settings stay distinct.
                             if (childClass)
@@ -1418,7 +1406,7 @@ namespace M3060_Menus
             {
                 // Point to the configration file - if the filename doesn't exist, then
                 // a default configuration file is used
-                string path = @"\AWTX_DRV1";
+                string path = @"\ALNEREX_DRV1";
                 if (File.Exists(path + CONFIG_XML))
                 {
                     XmlTextReader xmlReader = new XmlTextReader(path + CONFIG_XML);
@@ -1468,7 +1456,7 @@ namespace M3060_Menus
             try
             {
                 string path = @"\new_config.xml";
-                string storage = @"\AWTX_DRV1";
+                string storage = @"\ALNEREX_DRV1";
 
                 XmlTextReader xmlReader = new XmlTextReader(storage + path);
                 xmlReader.WhitespaceHandling = WhitespaceHandling.None;
@@ -1510,7 +1498,7 @@ namespace M3060_Menus
         {
             try
             {
-                string path = @"\AWTX_DRV1";
+                string path = @"\ALNEREX_DRV1";
 
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.IndentChars = "  ";
@@ -2072,121 +2060,8 @@ namespace M3060_Menus
         /// <summary>
         /// COM 1-3 Configuration
         /// </summary>
-        public class ComPortConfiguration
+        public class ComPortConfiguration : M3060.Configuration.ComPortConfiguration
         {
-            ON_OFF m_Power;
-            BAUD_RATE m_Baud = BAUD_RATE._9600;
-            DATA_BITS m_DataBits = DATA_BITS._8;
-            PARITY_SELECT m_Parity;
-            STOP_BITS m_StopBits;
-            HANDSHAKE_SELECT m_Handshake = HANDSHAKE_SELECT.None;
-
-            public ON_OFF Power
-            {
-                get { return m_Power; }
-                set { m_Power = value; }
-            }
-
-            public BAUD_RATE Baud
-            {
-                get { return m_Baud; }
-                set { m_Baud = value; }
-            }
-            /// <summary>
-            /// Converts the enum to bits per second. An undefined value gives 9600.
-            /// </summary>
-            public int getBaudValue()
-            {
-                int baudValue = 9600;
-                switch (m_Baud)
-                {
-                    case BAUD_RATE._300:
-                        baudValue = 300;
-                        break;
-                    case BAUD_RATE._600:
-                        baudValue = 600;
-                        break;
-                    case BAUD_RATE._1200:
-                        baudValue = 1200;
-                        break;
-                    case BAUD_RATE._1800:
-                        baudValue = 1800;
-                        break;
-                    case BAUD_RATE._2400:
-                        baudValue = 2400;
-                        break;
-                    case BAUD_RATE._3600:
-                        baudValue = 3600;
-                        break;
-                    case BAUD_RATE._4800:
-                        baudValue = 4800;
-                        break;
-                    case BAUD_RATE._7200:
-                        baudValue = 7200;
-                        break;
-                    case BAUD_RATE._9600:
-                        baudValue = 9600;
-                        break;
-                    case BAUD_RATE._14400:
-                        baudValue = 14400;
-                        break;
-                    case BAUD_RATE._19200:
-                        baudValue = 19200;
-                        break;
-                    case BAUD_RATE._28800:
-                        baudValue = 28800;
-                        break;
-                    case BAUD_RATE._38400:
-                        baudValue = 38400;
-                        break;
-                    case BAUD_RATE._57600:
-                        baudValue = 57600;
-                        break;
-                    case BAUD_RATE._115200:
-                        baudValue = 115200;
-                        break;
-                }
-                return baudValue;
-            }
-
-            public DATA_BITS DataBits
-            {
-                get { return m_DataBits; }
-                set { m_DataBits = value; }
-            }
-
-            public int getDataBitsValue()
-            {
-                int dataBitsValue = 8;
-                switch (m_DataBits)
-                {
-                    case DATA_BITS._7:
-                        dataBitsValue = 7;
-                        break;
-                    case DATA_BITS._8:
-                        dataBitsValue = 8;
-                        break;
-                }
-                return dataBitsValue;
-            }
-
-            public PARITY_SELECT Parity
-            {
-                get { return m_Parity; }
-                set { m_Parity = value; }
-            }
-
-            public STOP_BITS StopBits
-            {
-                get { return m_StopBits; }
-                set { m_StopBits = value; }
-            }
-
-            public HANDSHAKE_SELECT Handshake
-            {
-                get { return m_Handshake; }
-                set { m_Handshake = value; }
-            }
         }
         public ConfigSettings.ComPortConfiguration m_ComPort1Configuration = new ConfigSettings.ComPortConfiguration();
         public ConfigSettings.ComPortConfiguration m_ComPort2Configuration = new ConfigSettings.ComPortConfiguration();
@@ -2195,205 +2070,16 @@ namespace M3060_Menus
         /// <summary>
         /// Ethernet Configuration
         /// </summary>
-        public class EthernetConfiguration
+        public class EthernetConfiguration : M3060.Configuration.EthernetConfiguration
         {
-            IpAddress m_IP = new IpAddress("192.168.0.1");
-            IpAddress m_SubnetMask = new IpAddress("255.255.255.0");
-            IpAddress m_Gateway = new IpAddress("0.0.0.0");
-            ENABLE_SELECT m_DHCP;
-            ENABLE_SELECT m_Enable;
-            UInt16 m_Port = 10001;
-            CLIENT_SERVER m_ClientServer;
-            IpAddress m_HostAddress = new IpAddress("192.168.0.20");
-            UInt16    m_HostPort = 10001;
-            IpAddress m_DNS = new IpAddress("0.0.0.0");
-
-            // Entire structure is private
-            // Properties provide access
-            public IpAddress IP
-            {
-                get { return m_IP; }
-                set { m_IP = value; }
-            }
-            public IpAddress SubnetMask
-            {
-                get { return m_SubnetMask; }
-                set { m_SubnetMask = value; }
-            }
-            public IpAddress Gateway
-            {
-                get { return m_Gateway; }
-                set { m_Gateway = value; }
-            }
-            public ENABLE_SELECT DHCP
-            {
-                get { return m_DHCP; }
-                set { m_DHCP = value; }
-            }
-            public ENABLE_SELECT Enable
-            {
-                get { return m_Enable; }
-                set { m_Enable = value; }
-            }
-            public UInt16 Port
-            {
-                get { return m_Port; }
-                set { m_Port = value; }
-            }
-            public IpAddress HostAddress
-            {
-                get { return m_HostAddress; }
-                set { m_HostAddress = value; }
-            }
-            public UInt16 HostPort
-            {
-                get { return m_HostPort; }
-                set { m_HostPort = value; }
-            }
-            public IpAddress DNS
-            {
-                get { return m_DNS; }
-                set { m_DNS = value; }
-            }
-            public CLIENT_SERVER ClientServer
-            {
-                get { return m_ClientServer; }
-                set { m_ClientServer = value; }
-            }
         }
         public ConfigSettings.EthernetConfiguration m_EthernetConfiguration = new ConfigSettings.EthernetConfiguration();
 
         /// <summary>
         /// WiFi Configuration
         /// </summary>
-        public class WiFiConfiguration
+        public class WiFiConfiguration : M3060.Configuration.WiFiConfiguration
         {
-            IpAddress m_IP = new IpAddress("192.168.0.3");
-            IpAddress m_SubnetMask = new IpAddress("255.255.255.0");
-            IpAddress m_Gateway = new IpAddress("0.0.0.0");
-            ENABLE_SELECT m_DHCP;
-            ENABLE_SELECT m_Enable;
-            UInt16 m_Port = 10001;
-            CLIENT_SERVER m_ClientServer;
-            IpAddress m_HostAddress = new IpAddress("192.168.0.4");
-            UInt16 m_HostPort = 10001;
-            IpAddress m_DNS = new IpAddress("0.0.0.0");
-
-            WIFI_CONFIG_SELECT m_ConfigMode;
-            String m_Ssid = "generic_ssid";
-            INFRASTRUCTURE_SELECT m_Infrastructure = INFRASTRUCTURE_SELECT.Infrastructure;
-            AUTHENTICATION_SELECT m_Authentication;
-            PRIVACY_SELECT m_Privacy = PRIVACY_SELECT.WEP;
-            UInt16 m_Keyindex = 1;
-            WepKey m_Key = new WepKey("r93uCkSIIfRTxtGQvZmoUS==");
-            ENCRYPTION_SELECT m_Encryption;
-            EncryptedString m_WPAPassPhrase = new EncryptedString("r93uCkSIIfRTxtGQvZmoUS==");
-
-            public IpAddress IP
-            {
-                get { return m_IP; }
-                set { m_IP = value; }
-            }
-            public IpAddress SubnetMask
-            {
-                get { return m_SubnetMask; }
-                set { m_SubnetMask = value; }
-            }
-            public IpAddress Gateway
-            {
-                get { return m_Gateway; }
-                set { m_Gateway = value; }
-            }
-            public ENABLE_SELECT DHCP
-            {
-                get { return m_DHCP; }
-                set { m_DHCP = value; }
-            }
-            public ENABLE_SELECT Enable
-            {
-                get { return m_Enable; }
-                set { m_Enable = value; }
-            }
-            public UInt16 Port
-            {
-                get { return m_Port; }
-                set { m_Port = value; }
-            }
-            public IpAddress HostAddress
-            {
-                get { return m_HostAddress; }
-                set { m_HostAddress = value; }
-            }
-            public UInt16 HostPort
-            {
-                get { return m_HostPort; }
-                set { m_HostPort = value; }
-            }
-            public IpAddress DNS
-            {
-                get { return m_DNS; }
-                set { m_DNS = value; }
-            }
-            public CLIENT_SERVER ClientServer
-            {
-                get { return m_ClientServer; }
-                set { m_ClientServer = value; }
-            }
-
-            public WIFI_CONFIG_SELECT ConfigMode
-            {
-                get { return m_ConfigMode; }
-                set { m_ConfigMode = value; }
-            }
-
-            public String Ssid
-            {
-                get { return m_Ssid; }
-                set {m_Ssid = value; }
-            }
-
-            public INFRASTRUCTURE_SELECT Infrastructure
-            {
-                get { return m_Infrastructure; }
-                set {m_Infrastructure = value; }
-            }
-            public AUTHENTICATION_SELECT Authentication
-            {
-                get { return m_Authentication; }
-                set {m_Authentication = value; }
-            }
-
-
-            public PRIVACY_SELECT Privacy
-            {
-                get { return m_Privacy; }
-                set {m_Privacy = value; }
-            }
-
-            public UInt16 Keyindex
-            {
-                get { return m_Keyindex; }
-                set {m_Keyindex = value; }
-            }
-
-            public WepKey Key
-            {
-                get { return m_Key; }
-                set {m_Key = value; }
-            }
-
-            public EncryptedString WPAPassPhrase
-            {
-                get { return m_WPAPassPhrase; }
-                set {m_WPAPassPhrase = value; }
-            }
-            
-            public ENCRYPTION_SELECT Encryption
-            {
-                get { return m_Encryption; }
-                set {m_Encryption = value; }
-            }
-
         }
         public ConfigSettings.WiFiConfiguration m_WiFiConfiguration = new ConfigSettings.WiFiConfiguration();
 
@@ -2647,6 +2333,7 @@ namespace M3060_Menus
             }
 
         }
+        public ConfigSettings.TimeoutConfiguration m_TimeoutConfiguration = new ConfigSettings.TimeoutConfiguration();
         
         /// <summary>
         /// Password Control

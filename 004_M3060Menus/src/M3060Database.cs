@@ -69,6 +69,18 @@ namespace M3060_Menus
             CRITICAL,
         }
         /// <summary>
+        /// Error log codes of the menu dependency rules (MenuDependencies).
+        /// </summary>
+        public enum ERROR_CODES
+        {
+            CLOG_MENU_DEPEND_NODE = 20300,
+            CLOG_MENU_DEPEND_AFFECTEDPROP = 20301,
+            CLOG_MENU_DEPEND_AFFECTEDMENU = 20302,
+            CLOG_MENU_DEPEND_CONSTRUCTOR = 20303,
+            CLOG_MENU_DEPEND_OMENUID = 20304,
+            CLOG_MENU_DEPEND_OPROPID = 20305,
+        }
+        /// <summary>
         /// Shared by all callers. OpenDB, CreateDB and UpgradeDB replace it without closing any
         /// earlier instance.
         /// </summary>

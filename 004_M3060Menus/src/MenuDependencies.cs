@@ -5,8 +5,8 @@ using System.Xml;
 using System.IO;
 using System.Reflection;
 
-using M3060.Controls.ListControl;
-using M3060.Data;
+using M3060.Controls;
+using M3060_Menus;
 
 namespace M3060_Menus
 {
@@ -276,11 +276,11 @@ namespace M3060_Menus
 
                     msg_box = new M3060.Controls.MsgBox();
                     msg_box.Init("Invalid file",
-                        M3060.Controls.MsgBox.MsgBoxButtons.Ok,
+                        M3060.Controls.MsgBox.MsgBoxButtons.OK,
                         M3060.Controls.MsgBox.MsgBoxIconEnumerations.Error,
                         "Invalid menu dependency file",
                         0);
-                    msg_box.Show();
+                    msg_box.ShowDialog();
                     msg_box.Dispose();
                     msg_box = null;
                 }
@@ -297,11 +297,11 @@ namespace M3060_Menus
 
                 msg_box = new M3060.Controls.MsgBox();
                 msg_box.Init("Invalid file",
-                    M3060.Controls.MsgBox.MsgBoxButtons.Ok,
+                    M3060.Controls.MsgBox.MsgBoxButtons.OK,
                     M3060.Controls.MsgBox.MsgBoxIconEnumerations.Error,
                     "Invalid menu dependency file",
                     0);
-                msg_box.Show();
+                msg_box.ShowDialog();
                 msg_box.Dispose();
                 msg_box = null;
             }

@@ -547,7 +547,7 @@ namespace M3060_Menus
 				index += 4;
 				ByteArrayAccess.AddInt32ToBuffer(ref save_data, (int)(byte)config.DHCP, index);
 				index += 4;
-				ByteArrayAccess.AddInt32ToBuffer(ref save_data, (int)(byte)config.ClientServer, index);
+				ByteArrayAccess.AddInt32ToBuffer(ref save_data, (int)(byte)config.SocketMode, index);
 				index += 4;
 
 				num_attempts = 0;
@@ -641,7 +641,7 @@ namespace M3060_Menus
 				index += 4;
 				ByteArrayAccess.AddInt32ToBuffer(ref save_data, (int)(byte)config.DHCP, index);
 				index += 4;
-				ByteArrayAccess.AddInt32ToBuffer(ref save_data, (int)(byte)config.ClientServer, index);
+				ByteArrayAccess.AddInt32ToBuffer(ref save_data, (int)(byte)config.SocketMode, index);
 				index += 4;
 				// The SSID has a 4-byte length followed by a 32-byte slot.
 				ByteArrayAccess.AddInt32ToBuffer(ref save_data, System.Convert.ToInt32(config.Ssid.Length), index);

@@ -51,7 +51,7 @@ namespace M3060_Menus
             this.lblProduct.Font = new System.Drawing.Font("Tahoma", 36F, System.Drawing.FontStyle.Regular);
             this.lblProduct.Location = new System.Drawing.Point(-10, 117);
             this.lblProduct.Name = "lblProduct";
-            this.lblProduct.Size = new System.Drawing.Size(797, 51);
+            this.lblProduct.Size = new System.Drawing.Size(797, 58);
             this.lblProduct.Text = "M3060";
             this.lblProduct.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 

@@ -142,7 +142,7 @@ namespace M3060_Menus
             this.lblADCCounts.Font = new System.Drawing.Font("Tahoma", 26F, System.Drawing.FontStyle.Regular);
             this.lblADCCounts.Location = new System.Drawing.Point(408, 37);
             this.lblADCCounts.Name = "lblADCCounts";
-            this.lblADCCounts.Size = new System.Drawing.Size(131, 48);
+            this.lblADCCounts.Size = new System.Drawing.Size(200, 48);
             // 
             // lblFactoryCalFactorLabel
             // 

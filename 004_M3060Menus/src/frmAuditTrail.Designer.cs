@@ -129,6 +129,8 @@ namespace M3060_Menus
             this.dgAudit.HeaderBackColor = System.Drawing.Color.SteelBlue;
             this.dgAudit.Location = new System.Drawing.Point(0, 45);
             this.dgAudit.Name = "dgAudit";
+            // Read-only as on the device: keys reach the form, not a cell editor.
+            this.dgAudit.ReadOnly = true;
             this.dgAudit.RowHeadersVisible = false;
             this.dgAudit.Size = new System.Drawing.Size(800, 304);
             this.dgAudit.TabIndex = 70;

@@ -1,6 +1,6 @@
 using System;
 using M3060;
-using M3060.Controls.SoftKeypad;
+using M3060.Controls;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;
@@ -186,10 +186,12 @@ namespace M3060_Menus
                 else
                 {
                     m_FrmMsgBox.Init("ERROR", M3060.Controls.MsgBox.MsgBoxButtons.OK,
-                    M3060.Controls.MsgBox.MsgBoxIconEnumerations.Stop, "The Comport is already Open.");
+                    M3060.Controls.MsgBox.MsgBoxIconEnumerations.Error, "The Comport is already Open.", M3060.Controls.MsgBox.MSG_DISPLAY_NO_TIMEOUT);
                     m_FrmMsgBox.ShowDialog();
                 }
             }
+            // Focus comes back here so key handling continues.
+            this.Focus();
         }
         #endregion
 
@@ -462,6 +464,9 @@ namespace M3060_Menus
             {
                 cmd.Dispose();
             }
+
+            // Releases the port of the last print and ends its send thread.
+            printer.DeInit();
         }
         #endregion
 

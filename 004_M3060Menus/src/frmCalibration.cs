@@ -171,49 +171,49 @@ namespace M3060_Menus
         private void setCalibrationZero()
         {
             IntPtr eventHandle;
-            eventHandle = awtx_driver.AWTX_CreateEvent("CAL_ZERO_EVENT");
-            awtx_driver.AWTX_SetEvent(eventHandle);
-            awtx_driver.AWTX_CloseHandle(eventHandle);
+            eventHandle = awtx_driver.ALNEREX_CreateEvent("CAL_ZERO_EVENT");
+            awtx_driver.ALNEREX_SetEvent(eventHandle);
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
         }
 
         private void setCalibrationSpan()
         {
             IntPtr eventHandle;
-            eventHandle = awtx_driver.AWTX_CreateEvent("CAL_SPAN_EVENT");
-            awtx_driver.AWTX_SetEvent(eventHandle);
-            awtx_driver.AWTX_CloseHandle(eventHandle);
+            eventHandle = awtx_driver.ALNEREX_CreateEvent("CAL_SPAN_EVENT");
+            awtx_driver.ALNEREX_SetEvent(eventHandle);
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
         }
 
         private void setFactoryCalibrationZero()
         {
             IntPtr eventHandle;
-            eventHandle = awtx_driver.AWTX_CreateEvent("FACTORY_CAL_ZERO_EVENT");
-            awtx_driver.AWTX_SetEvent(eventHandle);
-            awtx_driver.AWTX_CloseHandle(eventHandle);
+            eventHandle = awtx_driver.ALNEREX_CreateEvent("FACTORY_CAL_ZERO_EVENT");
+            awtx_driver.ALNEREX_SetEvent(eventHandle);
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
         }
 
         private void setFactoryCalibrationSpan()
         {
             IntPtr eventHandle;
-            eventHandle = awtx_driver.AWTX_CreateEvent("FACTORY_CAL_SPAN_EVENT");
-            awtx_driver.AWTX_SetEvent(eventHandle);
-            awtx_driver.AWTX_CloseHandle(eventHandle);
+            eventHandle = awtx_driver.ALNEREX_CreateEvent("FACTORY_CAL_SPAN_EVENT");
+            awtx_driver.ALNEREX_SetEvent(eventHandle);
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
         }
 
         private void AbortCalibration()
         {
             IntPtr eventHandle;
-            eventHandle = awtx_driver.AWTX_CreateEvent("ABORT_CALIB_EVENT");
-            awtx_driver.AWTX_SetEvent(eventHandle);
-            awtx_driver.AWTX_CloseHandle(eventHandle);
+            eventHandle = awtx_driver.ALNEREX_CreateEvent("ABORT_CALIB_EVENT");
+            awtx_driver.ALNEREX_SetEvent(eventHandle);
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
         }
 
         private void setCalibrationAsIs()
         {
             IntPtr eventHandle;
-            eventHandle = awtx_driver.AWTX_CreateEvent("AS_IS_CALIB_EVENT");
-            awtx_driver.AWTX_SetEvent(eventHandle);
-            awtx_driver.AWTX_CloseHandle(eventHandle);
+            eventHandle = awtx_driver.ALNEREX_CreateEvent("AS_IS_CALIB_EVENT");
+            awtx_driver.ALNEREX_SetEvent(eventHandle);
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
         }
 
 
@@ -232,25 +232,25 @@ namespace M3060_Menus
             IntPtr eventHandle;
             uint dataVal;
 
-            eventHandle = awtx_driver.AWTX_CreateEvent("CALIB_ZERO_COMPLETE_EVENT");
+            eventHandle = awtx_driver.ALNEREX_CreateEvent("CALIB_ZERO_COMPLETE_EVENT");
             // Waits up to 12000 ms (12 s) for the driver to report that the zero finished. Any
             // non-timeout result is cast straight to ErrorType, so the driver's codes must match
             // that enum's order. ERROR_NONE (0) means success.
-            dataVal = awtx_driver.AWTX_WaitForSingleObject(eventHandle, 12000);
+            dataVal = awtx_driver.ALNEREX_WaitForSingleObject(eventHandle, 12000);
             if (dataVal == WAIT_TIMEOUT)
             {
                 m_ErrorType = ErrorType.ERROR_TIMEOUT;
             }
             else
             {
-                dataVal = awtx_driver.AWTX_GetEventData(eventHandle);
+                dataVal = awtx_driver.ALNEREX_GetEventData(eventHandle);
                 m_ErrorType = (ErrorType)dataVal;
 
             }
 
-            // Every outcome, timeout or error code, lands in FINISHING. The display handler then
-            // shows the success prompt on its next update.
-            m_ZeroState = ZeroStates.FINISHING;
+            // A timeout or error code lands in FAILING, success in FINISHING. The display handler
+            // then shows the matching prompt on its next update.
+            m_ZeroState = (m_ErrorType == ErrorType.ERROR_NONE) ? ZeroStates.FINISHING : ZeroStates.FAILING;
         }
 
         private void CalSpan()
@@ -258,24 +258,24 @@ namespace M3060_Menus
             IntPtr eventHandle;
             uint dataVal;
 
-            eventHandle = awtx_driver.AWTX_CreateEvent("CALIB_SPAN_COMPLETE_EVENT");
+            eventHandle = awtx_driver.ALNEREX_CreateEvent("CALIB_SPAN_COMPLETE_EVENT");
             // Same 12000 ms limit as the zero. The returned data is cast to ErrorType, so the
             // driver's numbering must follow this enum.
-            dataVal = awtx_driver.AWTX_WaitForSingleObject(eventHandle, 12000);
+            dataVal = awtx_driver.ALNEREX_WaitForSingleObject(eventHandle, 12000);
             if (dataVal == WAIT_TIMEOUT)
             {
                 m_ErrorType = ErrorType.ERROR_TIMEOUT;
             }
             else
             {
-                dataVal = awtx_driver.AWTX_GetEventData(eventHandle);
+                dataVal = awtx_driver.ALNEREX_GetEventData(eventHandle);
                 m_ErrorType = (ErrorType)dataVal;
 
             }
 
             // Set from the calibration thread. The display update handler reads this state on its
             // next update.
-            m_SpanState = SpanStates.FINISHING;
+            m_SpanState = (m_ErrorType == ErrorType.ERROR_NONE) ? SpanStates.FINISHING : SpanStates.FAILING;
 
 
         }
@@ -539,7 +539,7 @@ namespace M3060_Menus
         /// <summary>
         /// Escape before or after a calibration run closes the dialog with Abort. During a run it
         /// only signals the driver to abort, and the dialog stays open until the waiting thread
-        /// reports. In FAILING, Escape does nothing.
+        /// reports. In FAILING, Escape closes with Abort.
         /// </summary>
         void HandleEscape()
         {
@@ -572,6 +572,7 @@ namespace M3060_Menus
                             break;
 
                         case ZeroStates.FAILING:
+                            AbortZero();
                             break;
 
                     }
@@ -602,6 +603,7 @@ namespace M3060_Menus
                             break;
 
                         case SpanStates.FAILING:
+                            AbortSpan();
                             break;
                     }
                     break;
@@ -871,6 +873,9 @@ namespace M3060_Menus
 
             }
             lblMenuTitle.Text = m_Caption;
+            m_ZeroState = ZeroStates.PRE_ZERO;
+            m_SpanState = SpanStates.PRE_SPAN;
+            m_ErrorType = ErrorType.ERROR_NONE;
             // The weight is blank until the first display update arrives.
             weightString = "";
 
@@ -890,7 +895,7 @@ namespace M3060_Menus
                 {
 
                     prompt = "Remove the load from the scale and press Enter.";
-                    unitsString = m_ScaleObject.GetUnitName(m_config.m_ScaleConfiguration.CalibrationUnits);
+                    unitsString = m_ScaleObject.GetUnitName((M3060.Weighing.UNITS)m_config.m_ScaleConfiguration.CalibrationUnits);
                 }
 
             }
@@ -910,8 +915,8 @@ namespace M3060_Menus
                 {
                     // Tells the operator the configured calibration weight and units, for example
                     // "Add 1000 lb to the scale and press Enter."
-                    prompt = "Add " + m_config.m_ScaleConfiguration.CalibrationWeight.ToString() + " " + m_ScaleObject.GetUnitName(m_config.m_ScaleConfiguration.CalibrationUnits) + " to the scale and press Enter.";
-                    unitsString = m_ScaleObject.GetUnitName(m_config.m_ScaleConfiguration.CalibrationUnits);
+                    prompt = "Add " + m_config.m_ScaleConfiguration.CalibrationWeight.ToString() + " " + m_ScaleObject.GetUnitName((M3060.Weighing.UNITS)m_config.m_ScaleConfiguration.CalibrationUnits) + " to the scale and press Enter.";
+                    unitsString = m_ScaleObject.GetUnitName((M3060.Weighing.UNITS)m_config.m_ScaleConfiguration.CalibrationUnits);
                 }
             }
             else if (m_Action == ACTION.VIEW)
@@ -1108,9 +1113,9 @@ namespace M3060_Menus
             this.lblWeight.BackColor = System.Drawing.Color.Transparent;
             this.lblWeight.Font = new System.Drawing.Font("Tahoma", 125F, System.Drawing.FontStyle.Regular);
             this.lblWeight.ForeColor = System.Drawing.Color.Blue;
-            this.lblWeight.Location = new System.Drawing.Point(16, 26);
+            this.lblWeight.Location = new System.Drawing.Point(16, 17);
             this.lblWeight.Name = "lblWeight";
-            this.lblWeight.Size = new System.Drawing.Size(685, 186);
+            this.lblWeight.Size = new System.Drawing.Size(685, 195);
             this.lblWeight.Text = "50000000";
             this.lblWeight.TextAlign = System.Drawing.ContentAlignment.BottomRight;
             // 

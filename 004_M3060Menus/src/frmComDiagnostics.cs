@@ -207,7 +207,7 @@ namespace M3060_Menus
             m_diag_printer.Rts = !rts;
 
             m_diag_printer.Send("OK");
-            m_diag_printer.Receive(ref recvBuffer);
+            m_diag_printer.Receive(out recvBuffer);
             // The test passes only when the exact two characters sent come back in a single
             // Receive. A partial or extra echo reports NO LOOP.
             if (recvBuffer == "OK") //loopback worked

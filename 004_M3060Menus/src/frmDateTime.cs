@@ -274,6 +274,7 @@ namespace M3060_Menus
             this.Load += new System.EventHandler(this.frmDateTime_Load);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.frmDateTime_Paint);
             this.Activated += new System.EventHandler(this.frmDateTime_Activated);
+            this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmDateTime_KeyUp);
 
             this.panel1.ResumeLayout(false);
             this.panel2.ResumeLayout(false);

@@ -208,8 +208,8 @@ namespace M3060_Menus
             private void HandleClearAll()
             {
                 M3060.Controls.MsgBox msg = new M3060.Controls.MsgBox();
-                msg.Init("CLEAR ALL?", M3060.Controls.MsgBox.MsgBoxButtons.MB_YESNO,
-                    M3060.Controls.MsgBox.MsgBoxIconEnumerations.MB_ICON_QUESTION,
+                msg.Init("CLEAR ALL?", M3060.Controls.MsgBox.MsgBoxButtons.YesNo,
+                    M3060.Controls.MsgBox.MsgBoxIconEnumerations.Question,
                     "Are you sure you want to clear ALL Error Log Messages?", 0);
                 DialogResult hr = msg.ShowDialog();
 
@@ -725,6 +725,8 @@ namespace M3060_Menus
                 this.dgErrorLog.HeaderBackColor = System.Drawing.Color.SteelBlue;
                 this.dgErrorLog.Location = new System.Drawing.Point(271, 45);
                 this.dgErrorLog.Name = "dgErrorLog";
+                // Read-only as on the device: keys reach the form, not a cell editor.
+                this.dgErrorLog.ReadOnly = true;
                 this.dgErrorLog.RowHeadersVisible = false;
                 this.dgErrorLog.Size = new System.Drawing.Size(529, 308);
                 this.dgErrorLog.TabIndex = 75;

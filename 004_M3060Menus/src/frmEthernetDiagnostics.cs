@@ -274,6 +274,8 @@ namespace M3060_Menus
 			this.Deactivate += new System.EventHandler(this.frmEthernetDiagnostics_Deactivate);
 			this.Load += new System.EventHandler(this.frmEthernetDiagnostics_Load);
 			this.Paint += new System.Windows.Forms.PaintEventHandler(this.frmEthernetDiagnostics_Paint);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.frmEthernetDiagnostics_Closing);
+			this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmEthernetDiagnostics_KeyUp);
 			this.panel1.ResumeLayout(false);
 			this.ResumeLayout(false);
 
@@ -311,6 +313,15 @@ namespace M3060_Menus
 				this.Refresh();
 				// The released image is restored and repainted before closing, so the button does
 				// not stay pressed.
+				HandleOk();
+			}
+		}
+
+		private void frmEthernetDiagnostics_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
+		{
+			if ((e.KeyCode == Keys.Enter) || (e.KeyCode == Keys.Escape))
+			{
+				e.Handled = true;
 				HandleOk();
 			}
 		}
@@ -373,22 +384,22 @@ namespace M3060_Menus
 			lblCurrentHostAddress.Text = printer.host_address;
 			switch(printer.socketstatus)
 			{
-			case ComDevice.SOCKET_STATUS.SOCKET_STATUS_OPEN:
+			case ComDevice.SOCKET_STATUS.OPEN:
 				lblCurrentSockStatus.Text = "Open";
 				break;
-			case ComDevice.SOCKET_STATUS.SOCKET_STATUS_LISTEN:
+			case ComDevice.SOCKET_STATUS.LISTENING:
 				lblCurrentSockStatus.Text = "Listening";
 				break;
-			case ComDevice.SOCKET_STATUS.SOCKET_STATUS_ESTABLISHED:
+			case ComDevice.SOCKET_STATUS.CONNECTED:
 				lblCurrentSockStatus.Text = "Connected";
 				break;
-			case ComDevice.SOCKET_STATUS.SOCKET_STATUS_CLOSED:
+			case ComDevice.SOCKET_STATUS.CLOSED:
 			// Any status not listed above, including unknown values, is shown as Closed.
 			default:
 				lblCurrentSockStatus.Text = "Closed";
 				break;
 			}
-			printer.EthernetDataLog.ReadAll(ref log, ref iplow, ref iphigh);
+			printer.EthernetDataLog.ReadAll(out log, out iplow, out iphigh);
 			int lgth = log.GetLength(0);
 			int nummsg ;
 			if (lgth> MAXNUMMESSAGES)

@@ -21,7 +21,7 @@ namespace M3060_Menus
 
 		private void frmKeypad_Load(object sender, EventArgs e)
 		{
-			keypadControl1.InitGraphics(M3060.Controls.KeypadControl.DECIMAL_COMMA.PERIOD);
+			keypadControl1.InitGraphics(M3060.Controls.KeypadControl.DECIMAL_COMMA.Decimal);
 			#region EVENT REALTIME
 			// Subscribed on Load and removed on Closing, paired with InitGraphics and
 			// DeInitGraphics, so the control stops calling this form once it closes.

@@ -32,8 +32,8 @@ namespace M3060_Menus
 
         private void StartMonitoring()
         {
-            this.powerKeyDownHandle = this.awtx_driver.AWTX_CreateEvent("POWER_KEY_DOWN");
-            this.powerKeyUpHandle = this.awtx_driver.AWTX_CreateEvent("POWER_KEY_UP");
+            this.powerKeyDownHandle = this.awtx_driver.ALNEREX_CreateEvent("POWER_KEY_DOWN");
+            this.powerKeyUpHandle = this.awtx_driver.ALNEREX_CreateEvent("POWER_KEY_UP");
 
             // This is a background thread, so it cannot keep the process alive if Deactivate never
             // runs.
@@ -58,7 +58,7 @@ namespace M3060_Menus
                 // Blocks with no timeout until either event is signalled. A return of 0 means the
                 // first handle (key down) fired; any other return value, including a failure or a
                 // wake caused by closing the handles, is treated as key up.
-                uint num = this.awtx_driver.AWTX_WaitForMultipleObjects(numArray, false, 4294967295u);
+                uint num = this.awtx_driver.ALNEREX_WaitForMultipleObjects(numArray, false, 4294967295u);
                 if (num == 0u)
                 {
                     // Written on the monitor thread and read on the UI thread by
@@ -104,8 +104,8 @@ namespace M3060_Menus
             this.m_ButtonsAlive = false;
             this.tmrPowerTimer.Enabled = false;
 
-            this.awtx_driver.AWTX_CloseHandle(this.powerKeyDownHandle);
-            this.awtx_driver.AWTX_CloseHandle(this.powerKeyUpHandle);
+            this.awtx_driver.ALNEREX_CloseHandle(this.powerKeyDownHandle);
+            this.awtx_driver.ALNEREX_CloseHandle(this.powerKeyUpHandle);
 
             // Clearing the flag alone cannot stop the thread while it is blocked in the infinite
             // wait, so the thread is also aborted. The handles are closed before this, so the loop

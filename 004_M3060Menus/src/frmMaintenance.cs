@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Reflection;
 using System.ComponentModel;
 using System.Windows.Forms;
-using M3060_BPC_Database;
+using M3060_Menus;
 
 namespace M3060_Menus
 {
@@ -496,6 +496,8 @@ namespace M3060_Menus
 			this.dgMaintenance.HeaderBackColor = System.Drawing.Color.SteelBlue;
 			this.dgMaintenance.Location = new System.Drawing.Point(0, 45);
 			this.dgMaintenance.Name = "dgMaintenance";
+			// Read-only as on the device: keys reach the form, not a cell editor.
+			this.dgMaintenance.ReadOnly = true;
 			this.dgMaintenance.RowHeadersVisible = false;
 			this.dgMaintenance.Size = new System.Drawing.Size(800, 304);
 			this.dgMaintenance.TabIndex = 82;

@@ -77,14 +77,14 @@ namespace M3060_Menus
             this.lblSwitchPosition.Font = new System.Drawing.Font("Tahoma", 26F, System.Drawing.FontStyle.Regular);
             this.lblSwitchPosition.Location = new System.Drawing.Point(398, 110);
             this.lblSwitchPosition.Name = "lblSwitchPosition";
-            this.lblSwitchPosition.Size = new System.Drawing.Size(173, 40);
+            this.lblSwitchPosition.Size = new System.Drawing.Size(173, 42);
             // 
             // lblSealSwitch
             // 
             this.lblSealSwitch.Font = new System.Drawing.Font("Tahoma", 26F, System.Drawing.FontStyle.Regular);
             this.lblSealSwitch.Location = new System.Drawing.Point(166, 110);
             this.lblSealSwitch.Name = "lblSealSwitch";
-            this.lblSealSwitch.Size = new System.Drawing.Size(226, 40);
+            this.lblSealSwitch.Size = new System.Drawing.Size(226, 42);
             this.lblSealSwitch.Text = "Seal Switch:";
             this.lblSealSwitch.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 

@@ -51,7 +51,8 @@ namespace M3060_Menus
         {
             // The text up to and including the first "ALNEREX_DRV2\\" is dropped. Example:
             // "\\ALNEREX_DRV2\\a\\b.exe" gives "a\\b.exe". A string without that marker is
-            // returned unchanged.
+            // returned unchanged, except that any '/' (as paths are listed off the device) becomes '\\'.
+            strFileName = strFileName.Replace('/', '\\');
             string result = string.Copy(strFileName);
             int parsePosition = strFileName.IndexOf("ALNEREX_DRV2\\");
             if ((parsePosition >= 0) && (strFileName.Length > 0))
@@ -233,8 +234,11 @@ namespace M3060_Menus
         {
             // Stepping past the last item wraps around to the first one. The timer then redraws
             // the scroll arrows once the list has scrolled.
-            this.lstUpdateFiles.SelectedIndex++;
-            if (this.lstUpdateFiles.SelectedIndex >= this.lstUpdateFiles.Items.Count)
+            if (this.lstUpdateFiles.SelectedIndex + 1 < this.lstUpdateFiles.Items.Count)
+            {
+                this.lstUpdateFiles.SelectedIndex++;
+            }
+            else
             {
                 this.lstUpdateFiles.SelectedIndex = 0;
                 this.tmrUpdate.Enabled = true;

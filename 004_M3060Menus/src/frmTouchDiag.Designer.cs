@@ -90,7 +90,7 @@ namespace M3060_Menus
             this.lblInstructions.Font = new System.Drawing.Font("Tahoma", 26F, System.Drawing.FontStyle.Regular);
             this.lblInstructions.Location = new System.Drawing.Point(0, 113);
             this.lblInstructions.Name = "lblInstructions";
-            this.lblInstructions.Size = new System.Drawing.Size(800, 40);
+            this.lblInstructions.Size = new System.Drawing.Size(800, 42);
             this.lblInstructions.Text = "Touch the Display";
             this.lblInstructions.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 

@@ -50,7 +50,7 @@ namespace Startup_Application
 
         // A null result from an unreadable volume is handled by CombineStringArrays, so the list
         // always holds at least the system shell.
-        m_FileList = GetExecuteableeFiles(@"\AWTX_DRV2");
+        m_FileList = GetExecuteableeFiles(@"\ALNEREX_DRV2");
         string[] sa = new string[1];
         sa[0] = "explorer.exe";
         m_FileList = CombineStringArrays(m_FileList, sa);
@@ -106,7 +106,7 @@ namespace Startup_Application
           // A failed save is ignored so the chosen program still starts.
           try
           {
-            using (StreamWriter writer = new StreamWriter(@"\AWTX_DRV1\startup.dat"))
+            using (StreamWriter writer = new StreamWriter(@"\ALNEREX_DRV1\startup.dat"))
             {
               writer.WriteLine(FileToRun);
             }

@@ -23,6 +23,8 @@ namespace M3060.Communications
 		// Private constants to manage class input buffer.
 		protected const int PRINT_INPUT_BUFFER_SIZE  = 1024;
 		protected const int PRINT_OUTPUT_BUFFER_SIZE = 1024;
+		// Ring size used by the port drivers; equal to both rings above.
+		protected const int MAX_BUFFER_SIZE = 1024;
 
 		/// <summary>
 		/// The delay time between print requests.
@@ -259,13 +261,12 @@ namespace M3060.Communications
 					// of sleeps; the bytes already queued stay in the ring.
 					if (count > PRINT_OUTPUT_DELAY_CHECKS)
 					{ // Restore empty space
-						// The method only ever returns false, so callers cannot tell a full send
-						// from a partial one by this result.
 						ret = false;
 						break;
 
 					}
 				} // while(num > 0)
+				ret = (num == 0);
 				// Set once after the loop, so the draining thread is only signalled early if it
 				// was already running.
 				sendEventHandle.Set();  // Send character via comPortThread.

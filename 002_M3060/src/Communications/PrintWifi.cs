@@ -331,7 +331,7 @@ namespace M3060.Communications
 				remoteAddress = config.HostAddress.Address;
 				remotePort = config.HostPort;
 
-                if (config.Enable == ENABLE_SELECT.ENABLED)
+                if (config.Enable == ENABLE_SELECT.Enabled)
 				{
                     enabled = true;
 

@@ -72,4 +72,13 @@ namespace M3060.Configuration
     Client = 1,
     Server = 2
   }
+
+  //Wi-Fi configuration mode
+  public enum WIFI_CONFIG_SELECT
+  {
+    Standard = 0,
+    APPLICATION_1 = 1,
+    APPLICATION_2 = 2,
+    APPLICATION_3 = 3
+  }
 }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using M3060.Utilities;
 using M3060.Hardware;
+using M3060.OS;
 
 namespace M3060.Controls
 {
@@ -1241,6 +1242,19 @@ namespace M3060.Controls
 		}
 
 		/// <summary>
+		/// Starts the timeout period again; -1 (no timeout) leaves the timer alone.
+		/// </summary>
+		private void ResetTimeout()
+		{
+			if( m_Timeout > 0 )
+			{
+				tmrTimeout.Interval = m_Timeout;
+				tmrTimeout.Stop();
+				tmrTimeout.Start();
+			}
+		}
+
+		/// <summary>
 		/// Shows the pressed image and starts the hold timer. Any pending advance is cancelled
 		/// while a key is down.
 		/// </summary>
@@ -1251,7 +1265,7 @@ namespace M3060.Controls
 			this.Refresh();
 
 			// Each key press resets the timeout interval, so activity keeps the keypad open.
-			tmrTimeout.Interval = m_Timeout;
+			ResetTimeout();
 
 			tmrKeyHeld.Enabled = true;
 			tmrAdvance.Enabled = false;
@@ -1658,7 +1672,7 @@ namespace M3060.Controls
 			button_clicked.Visible = false;
 			this.Refresh();
 
-			tmrTimeout.Interval = m_Timeout;
+			ResetTimeout();
 
 			lblError.Visible = false;
 
@@ -1978,7 +1992,7 @@ namespace M3060.Controls
 		private void HandleEnter()
 		{
 			// reset the timeout interval
-			tmrTimeout.Interval = m_Timeout;
+			ResetTimeout();
 
 			// hide error field
 			lblError.Visible = false;
@@ -2024,7 +2038,7 @@ namespace M3060.Controls
 			tmrKeyHeld.Enabled = false;
 			// Holding Clear for the full 1500 ms empties the field. A short press only sends one
 			// Back in pbClear_MouseUp.
-			if( pbClear == current_button )
+			if( pbClearClicked.Visible )
 			{
 				txtEditField.Text = "";
 			}
@@ -2376,7 +2390,7 @@ namespace M3060.Controls
 		{
 
 			// reset the timeout interval
-			tmrTimeout.Interval = m_Timeout;
+			ResetTimeout();
 
 			switch( e.KeyCode )
 			{

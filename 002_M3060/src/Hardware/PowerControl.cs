@@ -24,6 +24,12 @@ namespace M3060.Hardware
         //  up everything
         ~PowerControl()
         {
+            Dispose();
+        }
+
+        // Does what the destructor does, when the owner closes
+        public void Dispose()
+        {
             // Clearing the flag before signalling the key down event lets the wait return and the
             // loop test see false.
             runThread = false;
@@ -42,6 +48,7 @@ namespace M3060.Hardware
             alnerex_driver.ALNEREX_CloseHandle(powerKeyDownHandle);
             alnerex_driver.ALNEREX_CloseHandle(powerKeyUpHandle);
             alnerex_driver.ALNEREX_CloseHandle(pullPowerHandle);
+            GC.SuppressFinalize(this);
         }
 
 
@@ -196,6 +203,10 @@ namespace M3060.Hardware
                     = alnerex_driver.ALNEREX_WaitForMultipleObjects(targetEvents,
                                                 false, uint.MaxValue);
 
+                // Dispose signals the key down event only to end this loop.
+                if (!runThread)
+                    break;
+
                 // if we allow the shutdown, then we start displaying the
                 //		shutdown indicator screen
                 if (m_ShutdownAllowed)
@@ -238,6 +249,7 @@ namespace M3060.Hardware
                                 releasePower = true;
                                 shutdownForm.pbShutDown.Value = powerOffCount;
                                 shutdownForm.Refresh();
+                                Application.DoEvents();
 
                                 // wait until power key up happens
                                 dwReturnVal
@@ -252,6 +264,9 @@ namespace M3060.Hardware
                             }
                             shutdownForm.pbShutDown.Value = powerOffCount;
                             shutdownForm.Refresh();
+                            // The form belongs to this thread, which has no message loop: its
+                            // panel and texts are painted from this thread's message queue.
+                            Application.DoEvents();
                         }
                         else
                             // power key up event is detected.

@@ -104,6 +104,7 @@ namespace M3060.Hardware
         /// Sequential fields mirroring an 18 byte wave format header; the byte offsets below must
         /// follow the field order and sizes.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public sealed class WaveFormat2
         {
             public Int16 FormatTag;

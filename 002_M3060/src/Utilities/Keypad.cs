@@ -1,5 +1,5 @@
 using System;
-using Unions;
+using static M3060.Utilities.Unions;
 using M3060.Drivers;
 
 namespace M3060.Utilities

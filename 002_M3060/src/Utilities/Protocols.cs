@@ -24,7 +24,7 @@ namespace M3060.Utilities
             }
 
             //return the calculated checksum
-            return (byte)(10 - (OddEvenSum % 10));
+            return (byte)((10 - (OddEvenSum % 10)) % 10);
         }
 
         /// <summary>

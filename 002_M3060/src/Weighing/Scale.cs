@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using M3060.Drivers;
-using M3060.Utilities.Unions;
+using static M3060.Utilities.Unions;
 
 
 #region Enumerations
@@ -165,10 +165,10 @@ namespace M3060.Weighing
         private bool m_MotionBlanking = false;
         private bool m_AutoTareClear = false;
 
-        private RANGE_BASIS m_OverRangeBasis = RANGE_BASIS.PERCENT;
+        private RANGE_BASIS m_OverRangeBasis = RANGE_BASIS.Percentage;
         private double m_OverRange = 105.0;
 
-        private RANGE_BASIS m_UnderRangeBasis = RANGE_BASIS.PERCENT;
+        private RANGE_BASIS m_UnderRangeBasis = RANGE_BASIS.Percentage;
         private double m_UnderRange = 20.0;
 
         private double m_ZeroRange = 100.0;
@@ -213,6 +213,15 @@ namespace M3060.Weighing
         /// </summary>
         ~Scale()
         {
+            Dispose();
+        }
+
+        /// <summary>
+        /// What the finalizer does, at the caller's moment: closes the event handles and ends the
+        /// monitor thread.
+        /// </summary>
+        public void Dispose()
+        {
             alnerex_driver.ALNEREX_CloseHandle(this.updateEventHandle);
             alnerex_driver.ALNEREX_CloseHandle(this.checkConfigEventHandle);
             alnerex_driver.ALNEREX_CloseHandle(this.zeroCompleteEventHandle);
@@ -222,6 +231,7 @@ namespace M3060.Weighing
 
             Stop_OS_EventMonitoring();
             OS_EventMonitorThread.Abort();
+            GC.SuppressFinalize(this);
         }
         #endregion
        
@@ -314,6 +324,17 @@ namespace M3060.Weighing
            }
 
            return true;
+        }
+
+        /// <summary>
+        /// Asks the driver to toggle display hold; the hold state comes back in
+        /// ScaleData.HoldEnabled with the next display update.
+        /// </summary>
+        public void RequestHold()
+        {
+            nint eventHandle = alnerex_driver.ALNEREX_CreateEvent("PUSHBUTTON_HOLD_EVENT");
+            alnerex_driver.ALNEREX_SetEvent(eventHandle);
+            alnerex_driver.ALNEREX_CloseHandle(eventHandle);
         }
 
         public void CycleActiveType()
@@ -651,7 +672,7 @@ namespace M3060.Weighing
                     printResults = (PRINT_REQUEST_RESULTS)(int)alnerex_driver.ALNEREX_GetEventData(this.printCompleteEventHandle);
                     // Only a successful print has data to fetch. Failures report an empty
                     // ScaleData so handlers always get a non-null payload.
-                    if(printResults == PRINT_REQUEST_RESULTS.SUCCESS)
+                    if(printResults == PRINT_REQUEST_RESULTS.NO_ERROR)
                     {
                         // If the data read fails after a successful print, no PrintComplete event
                         // is raised at all.
@@ -670,7 +691,7 @@ namespace M3060.Weighing
                 {
                     ACCUM_REQUEST_RESULTS accumResults;
                     accumResults = (ACCUM_REQUEST_RESULTS)(int)alnerex_driver.ALNEREX_GetEventData(this.accumCompleteEventHandle);
-                    if(accumResults == ACCUM_REQUEST_RESULTS.SUCCESS)
+                    if(accumResults == ACCUM_REQUEST_RESULTS.NO_ERROR)
                     {
                         // If the data read fails after a successful accum, no AccumComplete event
                         // is raised at all.

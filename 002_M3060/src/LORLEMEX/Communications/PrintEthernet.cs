@@ -7,12 +7,12 @@ using System.Threading;
 using OpenNETCF;
 using OpenNETCF.Net;
 
-using LORLEMEX.Communications;
-using LORLEMEX.Drivers;
-using LORLEMEX.Configuration;
-using LORLEMEX.Utilities;
+using M3060.Communications;
+using M3060.Drivers;
+using M3060.Configuration;
+using M3060.Utilities;
 
-namespace LORLEMEX.Communications
+namespace M3060.Communications
 {
     public class PrintEthernet:PrintSocket
     {
@@ -266,7 +266,7 @@ namespace LORLEMEX.Communications
 
             // Setup runs only once per DeInit cycle and only when enabled. A second call, or a
             // disabled configuration, returns false without touching the registry or the adapter.
-            if (initialized == false && m_config.Enable != ENABLE_SELECT.Disable)
+            if (initialized == false && m_config.Enable != ENABLE_SELECT.Disabled)
             {
                 enabled = true;
                 EthernetDataLog.LogData("Initializing Wired Ethernet Connection", EthernetDataLogModule, EthernetDataLogLevel);

@@ -1,4 +1,4 @@
-namespace M3060_Menus
+namespace M3060.Configuration
 {
     /// <summary>
     /// Holds the address as a plain string; any text, including null, is accepted.
