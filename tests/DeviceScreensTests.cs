@@ -441,7 +441,7 @@ namespace M3060.Tests
                 answer.Interval = 100;
                 answer.Tick += delegate
                 {
-                    question = Application.OpenForms.OfType<M3060.Controls.MsgBox>().FirstOrDefault(box => box.Visible);
+                    question = Application.OpenForms.OfType<M3060.Controls.MsgBox>().LastOrDefault(box => box.Visible);
                     if (question != null)
                     {
                         answer.Dispose();

@@ -433,12 +433,24 @@ namespace M3060.Tests
             Choose(menu, "DIAGNOSTICS");
             Choose(menu, "Reset Over/Under Counters");
             Assert.Equal(0, Query("SELECT * FROM OverLoad").Rows.Count + Query("SELECT * FROM UnderLoad").Rows.Count);
+            string counters = "";
+            OnDialog<M3060.Controls.MsgBox>(box =>
+            {
+                counters = Field<TextBox>(box, "txtPrompt").Text;
+                Key(box, "MsgBox_KeyUp", Keys.Escape);
+            });
+            Choose(menu, "Over/Under Counters");
+            Assert.Equal("Overloads: 0\r\nUnderloads: 0", counters);
             menu.Close();
         }
     
         [Fact]
-        public void FinishedZeroCalibrationIsStoredAndNoted()
+        public void FinishedZeroCalibrationIsStoredAndNotedAbortedOneRecalled()
         {
+            // The test holds the driver's events, as the driver does.
+            DriverInterface driver = new DriverInterface();
+            IntPtr store = driver.ALNEREX_CreateEvent("STORE_CALIB_EVENT");
+            IntPtr recall = driver.ALNEREX_CreateEvent("RECALL_CALIB_EVENT");
             Form1 menu = Open();
             OnDialog<frmCalibration>(calibration =>
             {
@@ -452,10 +464,20 @@ namespace M3060.Tests
             });
             Choose(menu, "CALIBRATION");
             Choose(menu, "Zero");
-            menu.Close();
+            bool stored = driver.ALNEREX_WaitForSingleObject(store, 0) == 0;
 
+            OnDialog<frmCalibration>(calibration => Key(calibration, "frmCalibration_KeyUp", Keys.Escape));
+            Choose(menu, "Zero");
+            bool recalled = driver.ALNEREX_WaitForSingleObject(recall, 0) == 0;
+            Choose(menu, "Restore Calibration");
+            bool restored = driver.ALNEREX_WaitForSingleObject(recall, 0) == 0;
+            menu.Close();
+            driver.ALNEREX_CloseHandle(store);
+            driver.ALNEREX_CloseHandle(recall);
+
+            Assert.True(stored && recalled && restored);
             DataTable log = Query("SELECT Description, Info FROM Maintenance");
-            Assert.Equal("Calibration", log.Rows[0][0]);
+            Assert.Equal(1, log.Rows.Count);
             Assert.Equal("ZERO CALIBRATION", log.Rows[0][1]);
         }
     }

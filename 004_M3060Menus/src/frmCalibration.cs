@@ -1272,6 +1272,12 @@ namespace M3060_Menus
             {
                 components.Dispose();
             }
+            // Ends the scale's monitor thread, which would otherwise go on taking the driver's
+            // events (display updates, zero and print results) after the screen has closed.
+            if (disposing && (m_ScaleObject != null))
+            {
+                m_ScaleObject.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -190,6 +190,7 @@ namespace M3060.Controls
             // 
             // tmrTimeout
             // 
+            this.tmrTimeout.Interval = 1000;
             this.tmrTimeout.Tick += new System.EventHandler(this.tmrTimeout_Tick);
             // 
             // lblTitle
