@@ -108,14 +108,13 @@ namespace M3060.Tests
             timer.Interval = 50;
             timer.Tick += delegate
             {
-                foreach (Form form in Application.OpenForms)
+                // The newest one: a box left open by an earlier test comes first.
+                T shown = Application.OpenForms.OfType<T>().LastOrDefault(form => form.Visible);
+                if (shown != null)
                 {
-                    if (form is T && form.Visible)
-                    {
-                        timer.Dispose();
-                        act((T)form);
-                        return;
-                    }
+                    timer.Dispose();
+                    act(shown);
+                    return;
                 }
                 if (Environment.TickCount - start > 20000)
                 {
