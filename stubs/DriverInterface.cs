@@ -92,6 +92,7 @@ namespace M3060.Drivers
         {
             try
             {
+                ScaleDriver.Watch();
                 if (!File.Exists(Path.Combine(EventDir, "UPDATE_DISPLAY_EVENT", "signal")))
                     Signal("UPDATE_DISPLAY_EVENT", 0, false);
             }

@@ -10,6 +10,10 @@
 // 10000, 0.1, 0.25, lb kg g oz, lb, 10000). Overload: gross above capacity; underload: gross below -20
 // divisions. Requests are answered at once: each signals its *_COMPLETE_EVENT with the result code as event
 // data (M3060.Weighing's *_REQUEST_RESULTS, or frmCalibration.ErrorType for calibration; 0 is success).
+// Each entry into overload and underload seen on a data request or tick of the update loop is counted
+// (IOCTL 13 GET_COUNTERS, 14 RESET_COUNTERS). STORE_CALIB_EVENT writes the calibration to
+// \ALNEREX_DRV1\calib.dat (Persist.RecallCalib's layout: check word 0x5A5A, zero counts, span counts,
+// capacity, division, span factor, zero counts, calibration weight, unit); RECALL_CALIB_EVENT loads it back.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,6 +25,8 @@ namespace M3060.Drivers
     internal static class ScaleDriver
     {
         const string ConfigFile = "/ALNEREX_DRV1/ScaleConfig.dat";
+        const string CalibFile = "/ALNEREX_DRV1/calib.dat";
+        const int CalibCheck = 0x5A5A;
         const double LoadCellZero = 100000;
         const double LoadCellCountsPerUnit = 100;
         static readonly string StateFile = Path.Combine(DriverInterface.StateDir, "scale");
@@ -45,7 +51,8 @@ namespace M3060.Drivers
             public Dictionary<string, double> State = new Dictionary<string, double> {
                 { "calZero", LoadCellZero }, { "span", 1 / LoadCellCountsPerUnit }, { "zero", 0 }, { "tare", 0 },
                 { "type", 0 }, { "unit", 0 }, { "hold", 0 }, { "accum", 0 }, { "accumCount", 0 },
-                { "calCapacity", 0 }, { "calDivision", 0 }, { "calWeight", 0 }, { "factorySpan", 0 } };
+                { "calCapacity", 0 }, { "calDivision", 0 }, { "calWeight", 0 }, { "factorySpan", 0 },
+                { "over", 0 }, { "under", 0 }, { "overCount", 0 }, { "underCount", 0 }, { "configCode", 0 } };
             public double Capacity = 10000, Division = 0.1, CenterOfZero = 0.25, CalWeight = 10000;
             public int UnitMask = 0x0F, CalUnit;
             public int Counts;
@@ -170,6 +177,16 @@ namespace M3060.Drivers
                         Change(s => s.Motion ? CAL_MOTION : s.Counts <= s.State["calZero"] ? CAL_RESOLUTION
                                     : Set(s, "factorySpan", s.Counts - s.State["calZero"]), "CALIB_SPAN_COMPLETE_EVENT");
                         return true;
+                    case "STORE_CALIB_EVENT":
+                        Change(s => StoreCalibration(s), null);
+                        return true;
+                    case "RECALL_CALIB_EVENT":
+                        Change(s => {
+                            byte[] cal = File.Exists(CalibFile) ? File.ReadAllBytes(CalibFile) : new byte[0];
+                            return cal.Length < 49 || BitConverter.ToInt32(cal, 0) != CalibCheck ? 0
+                                : Set(s, "calZero", BitConverter.ToInt32(cal, 4)) + Set(s, "span", BitConverter.ToDouble(cal, 28));
+                        }, null);
+                        return true;
                     case "ABORT_CALIB_EVENT":
                     case "AS_IS_CALIB_EVENT":
                         // Taken: a calibration here is finished by the time these can come.
@@ -189,6 +206,55 @@ namespace M3060.Drivers
             return 0;
         }
 
+        static uint StoreCalibration(Reading s)
+        {
+            byte[] cal = new byte[64];
+            double weight = s.State["calWeight"] > 0 ? s.State["calWeight"] : s.CalWeight;
+            BitConverter.GetBytes(CalibCheck).CopyTo(cal, 0);
+            BitConverter.GetBytes((int)s.State["calZero"]).CopyTo(cal, 4);
+            BitConverter.GetBytes((int)Math.Round(weight / s.State["span"])).CopyTo(cal, 8);
+            BitConverter.GetBytes(s.State["calCapacity"] > 0 ? s.State["calCapacity"] : s.Capacity).CopyTo(cal, 12);
+            BitConverter.GetBytes(s.State["calDivision"] > 0 ? s.State["calDivision"] : s.Division).CopyTo(cal, 20);
+            BitConverter.GetBytes(s.State["span"]).CopyTo(cal, 28);
+            BitConverter.GetBytes((int)s.State["calZero"]).CopyTo(cal, 36);
+            BitConverter.GetBytes(weight).CopyTo(cal, 40);
+            cal[48] = (byte)s.CalUnit;
+            DriverInterface.WriteFileAtomic(CalibFile, cal);
+            return 0;
+        }
+
+        // Counts an entry into overload or underload; true when the state changed.
+        static bool Count(Reading s)
+        {
+            bool changed = false;
+            if (s.Over != (s.State["over"] != 0))
+            {
+                s.State["overCount"] += s.Over ? 1 : 0;
+                s.State["over"] = s.Over ? 1 : 0;
+                changed = true;
+            }
+            if (s.Under != (s.State["under"] != 0))
+            {
+                s.State["underCount"] += s.Under ? 1 : 0;
+                s.State["under"] = s.Under ? 1 : 0;
+                changed = true;
+            }
+            return changed;
+        }
+
+        /// <summary>
+        /// One look at the scale by the driver's update loop: counts overload and underload.
+        /// </summary>
+        internal static void Watch()
+        {
+            lock (Sync)
+            {
+                Reading s = Read();
+                if (Count(s))
+                    Save(s);
+            }
+        }
+
         internal static int IoControl(uint code, byte[] input, byte[] output)
         {
             switch (code)
@@ -196,7 +262,15 @@ namespace M3060.Drivers
                 case 2:     // GET_DISPLAY_DATA
                 case 11:    // GET_PRINT_DATA
                 case 12:    // GET_ACCUM_DATA
-                    return output.Length < 81 ? -1 : Data(Read(), output);
+                    if (output.Length < 81)
+                        return -1;
+                    lock (Sync)
+                    {
+                        Reading s = Read();
+                        if (Count(s))
+                            Save(s);
+                        return Data(s, output);
+                    }
                 case 3:     // LOAD_SCALE_CONFIG: the settings are read on each request; tell the programs
                     DriverInterface.Signal("CHECK_CONFIGURATION_EVENT", 0, true);
                     return 0;
@@ -205,6 +279,11 @@ namespace M3060.Drivers
                         return -1;
                     Change(s => Set(s, "calCapacity", BitConverter.ToDouble(input, 0)) + Set(s, "calDivision", BitConverter.ToDouble(input, 8))
                                 + Set(s, "calWeight", BitConverter.ToDouble(input, 16)), null);
+                    return 0;
+                case 5:     // SET_CALIBRATION_CONFIG_CODE: one byte
+                    if (input.Length < 1)
+                        return -1;
+                    Change(s => Set(s, "configCode", input[0]), null);
                     return 0;
                 case 6:     // ADJUST_SPAN_UP / ADJUST_SPAN_DOWN: one division at capacity
                 case 7:
@@ -229,6 +308,19 @@ namespace M3060.Drivers
                 case 10:    // REQUEST_ACCUM
                     Change(s => s.Motion ? ACCUM_MOTION : s.Over ? OVERLOAD : s.Under ? UNDERLOAD : s.Net <= 0 ? ACCUM_NEGATIVE_WEIGHT
                                 : Set(s, "accum", s.State["accum"] + s.Net) + Set(s, "accumCount", s.State["accumCount"] + 1), "ACCUM_COMPLETE_EVENT");
+                    return 0;
+                case 13:    // GET_COUNTERS: over and under counters, then two unused ints
+                    if (output.Length < 16)
+                        return -1;
+                    lock (Sync)
+                    {
+                        Reading s = Read();
+                        BitConverter.GetBytes((int)s.State["overCount"]).CopyTo(output, 0);
+                        BitConverter.GetBytes((int)s.State["underCount"]).CopyTo(output, 4);
+                    }
+                    return 16;
+                case 14:    // RESET_COUNTERS
+                    Change(s => Set(s, "overCount", 0) + Set(s, "underCount", 0), null);
                     return 0;
                 case 15:    // SET_UNIT
                     if (input.Length < 1 || input[0] > 5)

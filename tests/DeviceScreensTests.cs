@@ -158,18 +158,57 @@ namespace M3060.Tests
             adjust.Close();
         }
 
+        /// <summary>
+        /// Selects the menu entry whose text starts with caption and presses Enter.
+        /// </summary>
+        static void Choose(Form1 menu, string caption)
+        {
+            OpenNETCF.Windows.Forms.ListBox2 list = Field<OpenNETCF.Windows.Forms.ListBox2>(menu, "lstItems");
+            int i = 0;
+            while (!list.Items[i].Text.StartsWith(caption))
+            {
+                i++;
+            }
+            list.SelectedIndex = i;
+            Key(menu, Keys.Enter);
+        }
+
         [Fact]
         public void FactoryZeroShowsTheCountsAndCalibratesAgainstTheCalibratorBox()
         {
             Load("10");
-            frmCalibration zero = Calibration(frmCalibration.ACTION.ZERO, clsMenu.MENU_ACCESS_LEVEL.FACTORY);
-            Assert.Equal("Set the Calibrater Box to 0 mV/V and press Enter.", Text(zero, "lblPrompt"));
-            Until(() => Text(zero, "lblWeight") == "101000", "the A/D counts");
-            Assert.False(Field<Label>(zero, "lblUnit").Visible);
-            Key(zero, Keys.Enter);
-            Until(() => Text(zero, "lblPrompt") == "Success - Press Enter When Finished", "the factory zero's success");
-            Key(zero, Keys.Enter);
-            Assert.Equal(DialogResult.OK, zero.DialogResult);
+            Exception failure = new TimeoutException("the factory zero was not shown");
+            // The menus' own files in place, and the files they write removed after.
+            using (new MenusTests())
+            {
+                Form1 menu = Show(new Form1());
+                Choose(menu, "CALIBRATION");
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+                timer.Interval = 50;
+                timer.Tick += delegate
+                {
+                    frmCalibration zero = Application.OpenForms.OfType<frmCalibration>().LastOrDefault(form => form.Visible);
+                    if (zero == null)
+                        return;
+                    timer.Dispose();
+                    failure = Record.Exception(() =>
+                    {
+                        Assert.Equal("Set the Calibrater Box to 0 mV/V and press Enter.", Text(zero, "lblPrompt"));
+                        Until(() => Text(zero, "lblWeight") == "101000", "the A/D counts");
+                        Assert.False(Field<Label>(zero, "lblUnit").Visible);
+                        Key(zero, Keys.Enter);
+                        Until(() => Text(zero, "lblPrompt") == "Success - Press Enter When Finished", "the factory zero's success");
+                        Key(zero, Keys.Enter);
+                        Assert.Equal(DialogResult.OK, zero.DialogResult);
+                    });
+                    zero.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                Choose(menu, "Factory Zero");
+                timer.Dispose();
+                menu.Close();
+            }
+            Assert.Null(failure);
         }
 
         [Fact]

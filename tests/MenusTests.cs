@@ -420,6 +420,22 @@ namespace M3060.Tests
         [Fact]
         public void ResetItemsAskAndClearTheAuditTrailAndLoadLogs()
         {
+            // The driver's update loop counts an overload and an underload.
+            string stubs = Environment.GetEnvironmentVariable("M3060_STUBS") ?? "/tmp/m3060-stubs";
+            File.Delete(Path.Combine(stubs, "scale"));
+            DriverInterface driver = new DriverInterface();
+            IntPtr update = driver.ALNEREX_CreateEvent("UPDATE_DISPLAY_EVENT");
+            int over = 0, under = 0;
+            foreach (string load in new[] { "1000000", "-1000" })
+            {
+                File.WriteAllText(Path.Combine(stubs, "weight"), load);
+                for (int i = 0; i < 100 && Persist.GetOverUnderCounters(ref over, ref under) && over + under < (load == "-1000" ? 2 : 1); i++)
+                {
+                    Thread.Sleep(50);
+                }
+            }
+            driver.ALNEREX_CloseHandle(update);
+            File.Delete(Path.Combine(stubs, "weight"));
             Form1 menu = Open();
             M3060Database.AddOverLoadRecord(10500, 1);
             M3060Database.AddUnderLoadRecord(-3, 1);
@@ -428,8 +444,16 @@ namespace M3060.Tests
             Choose(menu, "Reset Audit Trail");
             Assert.Equal(0, Query("SELECT * FROM AuditTrail").Rows.Count);
             Key(menu, "Form1_KeyUp", Keys.Escape);
-            OnDialog<M3060.Controls.MsgBox>(box => Key(box, "MsgBox_KeyUp", Keys.Y));
             Choose(menu, "DIAGNOSTICS");
+            string counted = "";
+            OnDialog<M3060.Controls.MsgBox>(box =>
+            {
+                counted = Field<TextBox>(box, "txtPrompt").Text;
+                Key(box, "MsgBox_KeyUp", Keys.Escape);
+            });
+            Choose(menu, "Over/Under Counters");
+            Assert.Equal("Overloads: 1\r\nUnderloads: 1", counted);
+            OnDialog<M3060.Controls.MsgBox>(box => Key(box, "MsgBox_KeyUp", Keys.Y));
             Choose(menu, "Reset Over/Under Counters");
             Assert.Equal(0, Query("SELECT * FROM OverLoad").Rows.Count + Query("SELECT * FROM UnderLoad").Rows.Count);
             string counters = "";
@@ -446,12 +470,13 @@ namespace M3060.Tests
         [Fact]
         public void FinishedZeroCalibrationIsStoredAndNotedAbortedOneRecalled()
         {
-            // The test holds the driver's events, as the driver does.
-            DriverInterface driver = new DriverInterface();
-            IntPtr store = driver.ALNEREX_CreateEvent("STORE_CALIB_EVENT");
-            IntPtr recall = driver.ALNEREX_CreateEvent("RECALL_CALIB_EVENT");
+            // Zero taken with 5 on the scale is stored; one taken with 7 and aborted is recalled.
+            string stubs = Environment.GetEnvironmentVariable("M3060_STUBS") ?? "/tmp/m3060-stubs";
+            File.Delete(Path.Combine(stubs, "scale"));
+            File.Delete("/ALNEREX_DRV1/calib.dat");
+            File.WriteAllText(Path.Combine(stubs, "weight"), "5");
             Form1 menu = Open();
-            OnDialog<frmCalibration>(calibration =>
+            Action<frmCalibration> zero = calibration =>
             {
                 Key(calibration, "frmCalibration_KeyUp", Keys.Enter);
                 for (int i = 0; i < 500 && Field<object>(calibration, "m_ZeroState").ToString() != "FINISHING"; i++)
@@ -459,22 +484,35 @@ namespace M3060.Tests
                     Application.DoEvents();
                     Thread.Sleep(20);
                 }
+            };
+            OnDialog<frmCalibration>(calibration =>
+            {
+                zero(calibration);
                 Key(calibration, "frmCalibration_KeyUp", Keys.Enter);
             });
             Choose(menu, "CALIBRATION");
             Choose(menu, "Zero");
-            bool stored = driver.ALNEREX_WaitForSingleObject(store, 0) == 0;
+            byte[] cal = File.ReadAllBytes("/ALNEREX_DRV1/calib.dat");
 
-            OnDialog<frmCalibration>(calibration => Key(calibration, "frmCalibration_KeyUp", Keys.Escape));
+            File.WriteAllText(Path.Combine(stubs, "weight"), "7");
+            OnDialog<frmCalibration>(calibration =>
+            {
+                zero(calibration);
+                Key(calibration, "frmCalibration_KeyUp", Keys.Escape);
+            });
             Choose(menu, "Zero");
-            bool recalled = driver.ALNEREX_WaitForSingleObject(recall, 0) == 0;
-            Choose(menu, "Restore Calibration");
-            bool restored = driver.ALNEREX_WaitForSingleObject(recall, 0) == 0;
             menu.Close();
-            driver.ALNEREX_CloseHandle(store);
-            driver.ALNEREX_CloseHandle(recall);
+            DriverInterface driver = new DriverInterface();
+            byte[] data = new byte[81];
+            driver.ALNEREX_CreateFile("SCL1:");
+            driver.ALNEREX_DeviceIoControl(2, null, 0, data, 81);
+            driver.ALNEREX_CloseHandle();
+            File.Delete(Path.Combine(stubs, "weight"));
+            File.Delete("/ALNEREX_DRV1/calib.dat");
 
-            Assert.True(stored && recalled && restored);
+            Assert.Equal(0x5A5A, BitConverter.ToInt32(cal, 0));
+            Assert.Equal(100500, BitConverter.ToInt32(cal, 36));
+            Assert.Equal(2.0, BitConverter.ToDouble(data, 0));
             DataTable log = Query("SELECT Description, Info FROM Maintenance");
             Assert.Equal(1, log.Rows.Count);
             Assert.Equal("ZERO CALIBRATION", log.Rows[0][1]);

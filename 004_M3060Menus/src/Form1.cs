@@ -125,6 +125,8 @@ namespace M3060_Menus
                     new clsMenu("Span", () => Calibrate(frmCalibration.ACTION.SPAN, "SPAN CALIBRATION")),
                     new clsMenu("View", () => Calibrate(frmCalibration.ACTION.VIEW, "VIEW WEIGHT")),
                     new clsMenu("Span Adjust", () => Calibrate(frmCalibration.ACTION.SPAN_ADJUST, "SPAN ADJUST")),
+                    new clsMenu("Factory Zero", () => Calibrate(frmCalibration.ACTION.ZERO, "FACTORY ZERO", clsMenu.MENU_ACCESS_LEVEL.FACTORY)),
+                    new clsMenu("Factory Span", () => Calibrate(frmCalibration.ACTION.SPAN, "FACTORY SPAN", clsMenu.MENU_ACCESS_LEVEL.FACTORY)),
                     new clsMenu("Factory Calibration", ShowFactoryCalibration),
                     new clsMenu("Restore Calibration", Persist.RestoreCalibrationInOS)),
                 new clsMenu("DIAGNOSTICS",
@@ -441,13 +443,13 @@ namespace M3060_Menus
         /// A finished zero or span calibration is stored by the driver (its changes go to the
         /// audit trail) and noted in the maintenance log; an aborted one is recalled.
         /// </summary>
-        private void Calibrate(frmCalibration.ACTION action, string caption)
+        private void Calibrate(frmCalibration.ACTION action, string caption, clsMenu.MENU_ACCESS_LEVEL level = clsMenu.MENU_ACCESS_LEVEL.NONE)
         {
             frmCalibration frm = new frmCalibration();
             frm.Action = action;
             frm.Caption = caption;
             frm.Config = m_Config;
-            frm.AccessLevel = clsMenu.MENU_ACCESS_LEVEL.NONE;
+            frm.AccessLevel = level;
             DialogResult result = ShowForm(frm);
 
             if (action == frmCalibration.ACTION.ZERO || action == frmCalibration.ACTION.SPAN)
