@@ -214,6 +214,50 @@ namespace M3060.Tests
         }
     
         [Fact]
+        public void StartupApplicationAnsweredYesSwitchesProgramsOnExit()
+        {
+            string ran = Path.Combine(Path.GetTempPath(), "apps-ran-" + Guid.NewGuid().ToString("N"));
+            StartupApplicationTests.BuildExe("/ALNEREX_DRV2/AppsSwitch.exe",
+                "class P { static void Main() { System.IO.File.WriteAllText(@\"" + ran + "\", \"ran\"); } }");
+            DriverInterface driver = new DriverInterface();
+            IntPtr exitRequest = driver.ALNEREX_CreateEvent("EXIT_APPLICATION");
+            string directory = Environment.CurrentDirectory;
+            // The menus run from the root, where startup.dat's ALNEREX_DRV2\x.exe starts.
+            Environment.CurrentDirectory = "/";
+            try
+            {
+                Form1 menu = Open();
+                OnDialog<frmSelectUpdate>(picker =>
+                {
+                    ListBox list = Field<ListBox>(picker, "lstUpdateFiles");
+                    list.SelectedIndex = list.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf("AppsSwitch.exe");
+                    OnDialog<M3060.Controls.MsgBox>(box => Key(box, "MsgBox_KeyUp", Keys.Y));
+                    Key(picker, "frmSelectUpdate_KeyUp", Keys.Enter);
+                    Key(picker, "frmSelectUpdate_KeyUp", Keys.Escape);
+                });
+                Choose(menu, "Startup Application");
+                Assert.Equal(258u, driver.ALNEREX_WaitForSingleObject(exitRequest, 0));
+                Key(menu, "Form1_KeyUp", Keys.Escape);
+
+                Assert.True(menu.IsDisposed);
+                Assert.Equal(0u, driver.ALNEREX_WaitForSingleObject(exitRequest, 0));
+                for (int i = 0; i < 100 && !File.Exists(ran); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                Assert.True(File.Exists(ran), "the chosen program did not start");
+            }
+            finally
+            {
+                Environment.CurrentDirectory = directory;
+                driver.ALNEREX_CloseHandle(exitRequest);
+                File.Delete("/ALNEREX_DRV2/AppsSwitch.exe");
+                File.Delete("/ALNEREX_DRV1/startup.dat");
+                File.Delete(ran);
+            }
+        }
+
+        [Fact]
         public void EnumAndKeypadEditsReachConfigAndAuditTrail()
         {
             Form1 menu = Open();

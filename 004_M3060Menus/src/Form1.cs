@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using M3060.Communications;
 using M3060.Controls;
+using M3060.Drivers;
 using M3060.Security;
 
 namespace M3060_Menus
@@ -14,7 +17,8 @@ namespace M3060_Menus
     /// Main menu. On Load it tells the weighing program, opens the database and the configuration
     /// and builds the menu tree: a submenu per setting group with an item per setting, and the
     /// calibration, diagnostics and log screens. On Closing it logs the changes, saves config.xml
-    /// and the driver files and tells the weighing program again.
+    /// and the driver files and tells the weighing program again; when the Startup Application
+    /// form was answered Yes, it then switches to the chosen program.
     /// </summary>
     public partial class Form1 : Form
     {
@@ -37,6 +41,10 @@ namespace M3060_Menus
         private List<clsMenu> m_ListedItems = new List<clsMenu>();
 
         private bool m_ButtonsAlive = false;
+        /// <summary>
+        /// The Startup Application form's answer: Yes switches to the chosen program on exit.
+        /// </summary>
+        private DialogResult m_SwitchApplication = DialogResult.Cancel;
 
         public Form1()
         {
@@ -88,6 +96,32 @@ namespace M3060_Menus
             M3060Database.CloseDB();
             Persist.NotifyUserApplicationExitingMenus();
             m_FrmEditEnum.Dispose();
+            if (m_SwitchApplication == DialogResult.Yes)
+            {
+                SwitchApplication();
+            }
+        }
+
+        /// <summary>
+        /// Asks the running program to exit, as the updater does, then starts the one that
+        /// startup.dat names (a full path, or "ALNEREX_DRV2\x.exe" from the root).
+        /// </summary>
+        private static void SwitchApplication()
+        {
+            DriverInterface driver_inf = new DriverInterface();
+            IntPtr hEvent = driver_inf.ALNEREX_CreateEvent("EXIT_APPLICATION");
+            driver_inf.ALNEREX_SetEvent(hEvent);
+            driver_inf.ALNEREX_CloseHandle(hEvent);
+            try
+            {
+                using (StreamReader sr = new StreamReader("\\ALNEREX_DRV1\\startup.dat"))
+                {
+                    Process.Start(sr.ReadLine());
+                }
+            }
+            catch
+            {
+            }
         }
 
         /// <summary>
@@ -148,7 +182,7 @@ namespace M3060_Menus
                     new clsMenu("Reset Audit Trail", ResetAuditTrail)),
                 new clsMenu("Date and Time", SetDateTime),
                 new clsMenu("Speaker Volume", SetSpeakerVolume),
-                new clsMenu("Startup Application", () => ShowForm(new frmSelectUpdate())),
+                new clsMenu("Startup Application", () => m_SwitchApplication = ShowForm(new frmSelectUpdate())),
                 new clsMenu("Load New Configuration", LoadNewConfiguration),
                 new clsMenu("About", () => ShowForm(new frmAbout())));
         }
