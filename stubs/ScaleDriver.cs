@@ -280,10 +280,10 @@ namespace M3060.Drivers
                     Change(s => Set(s, "calCapacity", BitConverter.ToDouble(input, 0)) + Set(s, "calDivision", BitConverter.ToDouble(input, 8))
                                 + Set(s, "calWeight", BitConverter.ToDouble(input, 16)), null);
                     return 0;
-                case 5:     // SET_CALIBRATION_CONFIG_CODE: one byte
-                    if (input.Length < 1)
+                case 5:     // SET_CALIBRATION_CONFIG_CODE: a double
+                    if (input.Length < 8)
                         return -1;
-                    Change(s => Set(s, "configCode", input[0]), null);
+                    Change(s => Set(s, "configCode", BitConverter.ToDouble(input, 0)), null);
                     return 0;
                 case 6:     // ADJUST_SPAN_UP / ADJUST_SPAN_DOWN: one division at capacity
                 case 7:
@@ -335,7 +335,7 @@ namespace M3060.Drivers
             }
         }
 
-        // The 81-byte block (layout in the README): weights in the shown unit, rounded to the division.
+        // The 81-byte block, as Scale.getEventData unpacks it: weights in the shown unit, rounded to the division.
         static int Data(Reading s, byte[] output)
         {
             int unit = (int)s.State["unit"];

@@ -5,8 +5,7 @@
 // Only the members that 004_M3060Menus calls are here. It translates the SQL Server Compact
 // dialect that M3060Database writes:
 // - "int IDENTITY (1,1) ... PRIMARY KEY" becomes "INTEGER ... PRIMARY KEY AUTOINCREMENT";
-// - nchar/nvarchar(n) columns refuse values longer than n, and numeric columns refuse text that
-//   is no number (such as '12,5'), as the engine does;
+// - nvarchar(n) columns refuse values longer than n, as the engine does;
 // - an index name is per table (SQLite's are global), so "DTIndex" on ErrorLog is ErrorLog$DTIndex;
 // - a string inserted into a datetime column is converted to a date and stored sortably, and
 //   datetime columns read back as DateTime (int/integer as Int32, smallint as Int16, and so on);
@@ -29,11 +28,8 @@ namespace System.Data.SqlServerCe
     [Flags]
     public enum ResultSetOptions
     {
-        None = 0,
         Updatable = 1,
         Scrollable = 2,
-        Sensitive = 4,
-        Insensitive = 8,
     }
 
     public sealed class SqlCeEngine : IDisposable
@@ -142,14 +138,14 @@ namespace System.Data.SqlServerCe
 
     public sealed class SqlCeParameter
     {
-        public SqlCeParameter(string parameterName, object value)
+        internal readonly string ParameterName;
+        internal readonly object Value;
+
+        internal SqlCeParameter(string parameterName, object value)
         {
             ParameterName = parameterName;
             Value = value;
         }
-
-        public string ParameterName { get; set; }
-        public object Value { get; set; }
     }
 
     public sealed class SqlCeParameterCollection : IEnumerable
@@ -179,7 +175,7 @@ namespace System.Data.SqlServerCe
             Parameters = new SqlCeParameterCollection();
         }
 
-        public SqlCeConnection Connection { get; set; }
+        public SqlCeConnection Connection { get; private set; }
         public string CommandText { get; set; }
         public CommandType CommandType { get; set; }
         /// <summary>
@@ -419,8 +415,6 @@ namespace System.Data.SqlServerCe
             m_Errors.Add(error);
         }
 
-        public int Count { get { return m_Errors.Count; } }
-
         public IEnumerator GetEnumerator()
         {
             return m_Errors.GetEnumerator();
@@ -459,7 +453,6 @@ namespace System.Data.SqlServerCe
         private const string Name = @"(?:\[[^\]]+\]|\w+)";
         private static readonly Regex Identity = new Regex(@"(?<col>" + Name + @")\s+int\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)(?<rest>[^,]*?PRIMARY\s+KEY)", RegexOptions.IgnoreCase);
         private static readonly Regex CharWidth = new Regex(@"(?<col>" + Name + @")\s+(?<type>n?(?:var)?char\s*\(\s*(?<n>\d+)\s*\))", RegexOptions.IgnoreCase);
-        private static readonly Regex Numeric = new Regex(@"(?<col>" + Name + @")\s+(?<type>(?:int|integer|smallint|tinyint|bigint|bit|float|real|numeric|money)\b(?:\s*\([\d\s,]*\))?)(?![^,]*AUTOINCREMENT)", RegexOptions.IgnoreCase);
         private static readonly Regex CreateIndex = new Regex(@"^\s*CREATE\s+(?<u>UNIQUE\s+)?INDEX\s+(?<i>" + Name + @")\s+ON\s+(?<t>" + Name + ")", RegexOptions.IgnoreCase);
         private static readonly Regex Insert = new Regex(@"^\s*INSERT\s+INTO\s+(?<t>" + Name + @")\s*\((?<c>[^)]*)\)\s*VALUES\s*\((?<v>.*)\)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         internal static readonly Regex SelectFrom = new Regex(@"^\s*SELECT\s+(?<list>.*?)\s+FROM\s+(?<t>" + Name + @")(?<rest>.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
@@ -509,7 +502,6 @@ namespace System.Data.SqlServerCe
             if (head.StartsWith("CREATE TABLE", StringComparison.OrdinalIgnoreCase) || head.StartsWith("ALTER TABLE", StringComparison.OrdinalIgnoreCase))
             {
                 sql = Identity.Replace(sql, "${col} INTEGER${rest} AUTOINCREMENT");
-                sql = Numeric.Replace(sql, "${col} ${type} CHECK (typeof(${col}) IN ('integer', 'real', 'null'))");
                 return CharWidth.Replace(sql, "${col} ${type} CHECK (length(${col}) <= ${n})");
             }
             Match m = CreateIndex.Match(sql);
@@ -680,22 +672,11 @@ namespace System.Data.SqlServerCe
                     return typeof(short);
                 case "tinyint":
                     return typeof(byte);
-                case "bigint":
-                    return typeof(long);
-                case "bit":
-                    return typeof(bool);
                 case "float":
                     return typeof(double);
-                case "real":
-                    return typeof(float);
-                case "numeric":
-                case "money":
-                    return typeof(decimal);
                 case "datetime":
                     return typeof(DateTime);
-                case "nchar":
                 case "nvarchar":
-                case "ntext":
                     return typeof(string);
                 default:
                     return null;

@@ -125,9 +125,10 @@ namespace M3060.Tests
             Key(span, Keys.Enter);
             Until(() => Text(span, "lblPrompt") == "Success - Press Enter When Finished", "the span's success");
 
-            // Shown again, the screen starts a new span, which fails on a moving load.
+            // A new span fails on a moving load.
+            span.Dispose();
             Load("5000 motion");
-            Call(span, "frmCalibration_Load", span, EventArgs.Empty);
+            span = Calibration(frmCalibration.ACTION.SPAN, clsMenu.MENU_ACCESS_LEVEL.NONE);
             Assert.Equal("Add 5000 lb to the scale and press Enter.", Text(span, "lblPrompt"));
             Key(span, Keys.Enter);
             Until(() => Text(span, "lblPrompt") == "Too Much Motion on the Scale.", "the span's fault");

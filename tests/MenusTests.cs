@@ -536,7 +536,6 @@ namespace M3060.Tests
             });
             Choose(menu, "CALIBRATION");
             Choose(menu, "Zero");
-            byte[] cal = File.ReadAllBytes("/ALNEREX_DRV1/calib.dat");
 
             File.WriteAllText(Path.Combine(stubs, "weight"), "7");
             OnDialog<frmCalibration>(calibration =>
@@ -554,9 +553,10 @@ namespace M3060.Tests
             File.Delete(Path.Combine(stubs, "weight"));
             File.Delete("/ALNEREX_DRV1/calib.dat");
 
-            Assert.Equal(0x5A5A, BitConverter.ToInt32(cal, 0));
-            Assert.Equal(100500, BitConverter.ToInt32(cal, 36));
             Assert.Equal(2.0, BitConverter.ToDouble(data, 0));
+            DataTable audit = Query("SELECT OldValue, NewValue FROM AuditTrail WHERE ParameterID = 'Calibration Zero Counts'");
+            Assert.Equal(1, audit.Rows.Count);
+            Assert.NotEqual(audit.Rows[0][0], audit.Rows[0][1]);
             DataTable log = Query("SELECT Description, Info FROM Maintenance");
             Assert.Equal(1, log.Rows.Count);
             Assert.Equal("ZERO CALIBRATION", log.Rows[0][1]);

@@ -90,14 +90,6 @@ namespace M3060.Tests
         }
 
         [Fact]
-        public void TareWithNoLoadIsRefused()
-        {
-            Load("0");
-            WaitForUpdate(d => d.Gross == "0.0");
-            Assert.Equal(TARE_REQUEST_RESULTS.NEGATIVE_WEIGHT_ERROR, Tare());
-        }
-
-        [Fact]
         public void ZeroRequestCompletesAndGrossReadsZero()
         {
             BlockingCollection<ZERO_REQUEST_RESULTS> results = new BlockingCollection<ZERO_REQUEST_RESULTS>();

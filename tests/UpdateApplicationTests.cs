@@ -134,7 +134,7 @@ namespace M3060.Tests
                 Assert.Equal(300000, new FileInfo("/ALNEREX_DRV2/AppsUpd.exe").Length);
                 Assert.Equal("bitmap", File.ReadAllText("/ALNEREX_DRV1/AppsUpd.bmp"));
                 Assert.False(File.Exists("/ALNEREX_DRV1/AppsUpd.xml"));
-                Assert.Equal("Warning... Configuration update cannot be completed through USB or Compact Flash", Text(form, "lblUpdateStatus"));
+                Assert.Equal("Warning... Bootloader update cannot be completed through USB or Compact Flash", Text(form, "lblUpdateStatus"));
                 Assert.Equal("2 of 3 Files Successfully Updated", Text(form, "lblCurrentOperation"));
 
                 Key(form, Keys.Enter);

@@ -492,9 +492,9 @@ namespace M3060_Update_Application
             }
             else
             {
-                // Bits 2 and 3 (values 4 and 8) of ErrorCode count as warnings only. ErrorCode 8
-                // (CONFIG records) shows the configuration warning, 4 and 12 the bootloader
-                // warning, while 13 has bit 0 set and shows the read/write error.
+                // Bits 2 and 3 (values 4 and 8) of ErrorCode count as warnings only. ErrorCode 12
+                // shows the bootloader warning, while 13 has bit 0 set and shows the read/write
+                // error.
                 int Warning_Bits = (1 << 2) | (1 << 3);
 
                 
@@ -503,10 +503,6 @@ namespace M3060_Update_Application
                     lblUpdateStatus.Text = "Update Completed Successfully";
                     pbUpdateProgress.Value = pbUpdateProgress.Maximum;
                     pbUpdateProgress.Update();
-                }
-                else if (USB_CF_Update.UpdateResults.ErrorCode == USB_CF_Update.ERROR_CODE_SCRIPT_UPDATE_INCOMPLETE)
-                {
-                    lblUpdateStatus.Text = "Warning... Configuration update cannot be completed through USB or Compact Flash";
                 }
                 else if ((USB_CF_Update.UpdateResults.ErrorCode & ~(Warning_Bits)) == 0)
                 {

@@ -4,7 +4,7 @@ namespace M3060_Menus
 {
     /// <summary>
     /// Error log codes of the configuration file handling in ConfigSettings. Stored in
-    /// ErrorLog.Code, so the values must not change.
+    /// ErrorLog.Code.
     /// </summary>
     public enum EVENT_CODE
     {

@@ -873,9 +873,6 @@ namespace M3060_Menus
 
             }
             lblMenuTitle.Text = m_Caption;
-            m_ZeroState = ZeroStates.PRE_ZERO;
-            m_SpanState = SpanStates.PRE_SPAN;
-            m_ErrorType = ErrorType.ERROR_NONE;
             // The weight is blank until the first display update arrives.
             weightString = "";
 
