@@ -38,6 +38,18 @@ namespace M3060.Tests
         }
 
         [Fact]
+        public void SerialReceiveAndTransmitSwitchOnlyTheirOwnBit()
+        {
+            const uint P7_UART = 0x0A000800;
+            Register(P7_UART, new byte[] { 0x03, 0x00 });
+            GPIO.DisableReceive_P7();
+            Assert.Equal(0x01, Register(P7_UART, null));
+            GPIO.EnableReceive_P7();
+            GPIO.DisableTransmit_P7();
+            Assert.Equal(0x02, Register(P7_UART, null));
+        }
+
+        [Fact]
         public void InputRaisesActivateWhenItsLineGoesLow()
         {
             Register(SHIFT_IN, new byte[] { 0xFF, 0xFF });

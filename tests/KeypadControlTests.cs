@@ -58,6 +58,46 @@ namespace M3060.Tests
                 Assert.Equal(DialogResult.OK, keypad.KeypadResult);
                 Assert.Equal("12", keypad.ReturnValue);
                 keypad.DeInitGraphics();
+
+                // shown again for a Double with a comma separator; Clear held after another key empties the field
+                Assert.True(keypad.Init(DATA_TYPE.NUMERIC, FIELD_TYPE.Double, 100, 0, 8, 0, -1, "", null, "7"));
+                keypad.InitGraphics(KeypadControl.DECIMAL_COMMA.Comma);
+                Press(keypad, "One");
+                Press(keypad, "Decimal");
+                Press(keypad, "Five");
+                Assert.Equal("1,5", text.Text);
+                Press(keypad, "Two");
+                MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0);
+                typeof(KeypadControl).GetMethod("pbClear_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(keypad, new object[] { null, click });
+                for (DateTime end = DateTime.Now.AddSeconds(2); DateTime.Now < end; System.Threading.Thread.Sleep(20))
+                    Application.DoEvents();
+                Assert.Equal("", text.Text);
+                keypad.DeInitGraphics();
+            }
+        }
+
+        [Fact]
+        public void MsgBoxClosesOnItsTimeoutAndNotOnceReused()
+        {
+            using (MsgBox box = new MsgBox("Title", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.None, "Prompt", 1))
+            {
+                box.Show();
+                for (DateTime end = DateTime.Now.AddSeconds(4); box.Visible && DateTime.Now < end; System.Threading.Thread.Sleep(20))
+                    Application.DoEvents();
+                Assert.False(box.Visible);
+                Assert.Equal(DialogResult.OK, box.DialogResult);
+
+                // OK pressed before a timeout, then the box reused with none: it stays open
+                box.Init("Title", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.None, "Prompt", 5);
+                box.Show();
+                Application.DoEvents();
+                typeof(MsgBox).GetMethod("picKey2Up_MouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { null, null });
+                Assert.False(box.Visible);
+                box.Init("Title", MsgBox.MsgBoxButtons.OK, MsgBox.MsgBoxIconEnumerations.None, "Prompt", MsgBox.MSG_DISPLAY_NO_TIMEOUT);
+                box.Show();
+                for (DateTime end = DateTime.Now.AddSeconds(2.5); DateTime.Now < end; System.Threading.Thread.Sleep(20))
+                    Application.DoEvents();
+                Assert.True(box.Visible);
             }
         }
     }

@@ -272,7 +272,12 @@ namespace M3060.Controls
 
         public void InitGraphics()
         {
-            //load button images
+            //load button images, disposing those of an earlier InitGraphics first
+            foreach (PictureBox pb in new PictureBox[] { pbUp, pbUpClicked, pbDown, pbDownClicked, pbEsc, pbEscClicked, pbEnter, pbEnterClicked, pbMoreDown, pbMoreUp })
+            {
+                if (pb.Image != null)
+                    pb.Image.Dispose();
+            }
             pbUp.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.uparrowa.jpg"));
             pbUpClicked.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.uparrowb.jpg"));
             pbDown.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.downarrowa.jpg"));

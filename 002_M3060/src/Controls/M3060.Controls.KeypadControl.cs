@@ -1066,9 +1066,11 @@ namespace M3060.Controls
 		private void SetSelectionPoint()
 		{
 			// The selection makes the next character replace the whole text. m_InitialCharacter
-			// marks that the first press must not reset the cycle.
+			// marks that the first press must not move the caret; the cycle starts at the key's
+			// first character.
 			txtEditField.SelectAll();
 			m_InitialCharacter = true;
+			current_index = 0;
 		}
 
 		#endregion
@@ -1372,11 +1374,11 @@ namespace M3060.Controls
 							insert_string = "";
 						}
 					}
-					else if( "." == insert_string )
+					else if( CHARS_DECIMAL == insert_string )
 					{
-						// A second "." is refused only once the text already holds one after its
-						// first character.
-						if( txtEditField.Text.IndexOf( "." ) > 0 )
+						// The separator is the decimal key's "." or ",". A second one is refused only
+						// once the text already holds one after its first character.
+						if( txtEditField.Text.IndexOf( CHARS_DECIMAL ) > 0 )
 						{
 							insert_string = "";
 						}
@@ -2265,6 +2267,13 @@ namespace M3060.Controls
 		/// </summary>
 		public void InitGraphics( DECIMAL_COMMA separator )
 		{
+			// Images from an earlier InitGraphics are disposed before they are loaded again.
+			foreach( PictureBox pb in new PictureBox[] { pbZero, pbZeroClicked, pbOne, pbOneClicked, pbPlusMinus, pbPlusMinusClicked, pbClear, pbClearClicked, pbEsc, pbEscClicked, pbEnter, pbEnterClicked, pbAdvance, pbAdvanceClicked } )
+			{
+				if( pb.Image != null )
+					pb.Image.Dispose();
+			}
+
 			pbZero.Image =
 				new Bitmap( _assembly.GetManifestResourceStream( "M3060.Graphics.0a.jpg" ) );
 			pbZeroClicked.Image =
@@ -2300,8 +2309,9 @@ namespace M3060.Controls
 			pbAdvanceClicked.Image =
 				new Bitmap( _assembly.GetManifestResourceStream( "M3060.Graphics.advb.jpg" ) );
 
-			// Keys start in upper-case images to match m_LowerCase being false.
+			// Keys start in upper-case images, and m_LowerCase is reset to match.
 			LoadUpperCase();
+			m_LowerCase = false;
 
 			DisplaySeparator = separator;
 
@@ -2493,6 +2503,7 @@ namespace M3060.Controls
 				else
 				{
 					lblError.Text = out_message;
+					lblError.Visible = true;
 				}
 			}
 		}

@@ -226,6 +226,7 @@ namespace M3060.Controls
             this.TopMost = true;
             this.Deactivate += new System.EventHandler(this.MsgBox_Deactivate);
             this.Load += new System.EventHandler(this.MsgBox_Load);
+            this.VisibleChanged += new System.EventHandler(this.MsgBox_VisibleChanged);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.MsgBox_KeyUp);
             this.grpNone.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -249,9 +250,12 @@ namespace M3060.Controls
             DisplayButtons(Button);
             lblTitle.Text = Title;
             txtPrompt.Text = Prompt;
-            // The timer is not started here; only Init enables it, so a box built with this
-            // constructor and a nonzero Timeout never times out on its own.
+            // As in Init, only a nonzero Timeout starts the timer.
             m_Timeout = Timeout;
+            if (m_Timeout != MSG_DISPLAY_NO_TIMEOUT)
+            {
+                tmrTimeout.Enabled = true;
+            }
         }
 
         /// <summary>
@@ -351,6 +355,12 @@ namespace M3060.Controls
         private void MsgBox_Deactivate(object sender, System.EventArgs e)
         {
         }
+
+        // Load fires only on the first show, so m_InUse follows each show and hide here.
+        private void MsgBox_VisibleChanged(object sender, System.EventArgs e)
+        {
+            m_InUse = this.Visible;
+        }
         #endregion
 
         #region Buttons Key presses
@@ -442,9 +452,8 @@ namespace M3060.Controls
                 default:
                     // Break down as char so we can compare and return results
                     char keyValue = (char)(Keys)e.KeyCode;
-                    // Hotkeys that were never set stay '\0', so a hidden button's hotkey cannot
-                    // match a real letter key. Fields left over from an earlier Init still match,
-                    // though, if that button is now hidden.
+                    // Hotkeys of hidden buttons are '\0', so a hidden button's hotkey cannot
+                    // match a real letter key.
                     if (keyValue == key1HotKey)
                         HandleResult(key1Result);
 
@@ -517,6 +526,8 @@ namespace M3060.Controls
         {
             // Set all to no buttons
             HideButtons();
+            // Hotkeys of buttons this layout does not show are cleared, so they cannot match.
+            key1HotKey = key2HotKey = key3HotKey = '\0';
 
             switch (buttons)
             {
@@ -527,9 +538,9 @@ namespace M3060.Controls
                     picKey2Down.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.okb.jpg"));
                     key2Result = DialogResult.OK;
                     key2HotKey = 'O';
-                    // Each case sets only the fields of the buttons it shows. Results and hotkeys
-                    // for other buttons keep their values from any earlier Init on the same
-                    // instance.
+                    // Each case sets only the fields of the buttons it shows. Results for other
+                    // buttons keep their values from any earlier Init on the same instance; their
+                    // hotkeys were cleared above.
                     keyEscape = DialogResult.OK;
                     break;
 
@@ -609,7 +620,9 @@ namespace M3060.Controls
         private void HandleResult(DialogResult key_result)
         {
             // Hide ends the modal ShowDialog loop once DialogResult is set. The form is not
-            // disposed here, so one instance can be shown again after Init.
+            // disposed here, so one instance can be shown again after Init; the timeout is
+            // stopped, so it cannot close the box again once Init reuses it.
+            tmrTimeout.Enabled = false;
             m_InUse = false;
             this.DialogResult = key_result;
             this.Hide();

@@ -672,9 +672,8 @@ namespace M3060.Hardware
                 lock (WriteLockObject)
                 {
                     ReadFromPhysicalAddress(Address, out Data, 2);
-                    // Clearing with 0x00 zeroes the whole low byte, so this turns off transmit as
-                    // well as receive, along with any other bits held in that byte.
-                    Data[0] &= 0x00;
+                    // Only the receive bit is cleared; transmit and the other bits stay as they are.
+                    Data[0] &= unchecked((byte)~0x02);
                     WriteToPhysicalAddress(Address, Data, 2);
                 }
             }
@@ -712,9 +711,8 @@ namespace M3060.Hardware
                 lock (WriteLockObject)
                 {
                     ReadFromPhysicalAddress(Address, out Data, 2);
-                    // Like DisableReceive_P7, this zeroes the whole low byte, so receive is turned
-                    // off as well as transmit.
-                    Data[0] &= 0x00;
+                    // Like DisableReceive_P7, only the transmit bit is cleared.
+                    Data[0] &= unchecked((byte)~0x01);
                     WriteToPhysicalAddress(Address, Data, 2);
                 }
             }

@@ -63,9 +63,15 @@ namespace M3060.Hardware
 
 		/// <summary>
 		/// The background thread holds a reference to this object, so the finalizer only runs once
-		/// that thread is gone; while the thread runs, polling does not stop.
+		/// that thread is gone; while the thread runs, polling stops only through Dispose.
 		/// </summary>
 		~Input()
+		{
+			InputMonitorTerminate=true;
+		}
+
+		// Does what the destructor does, when the owner is done with the input
+		public void Dispose()
 		{
 			InputMonitorTerminate=true;
 		}
@@ -113,9 +119,10 @@ namespace M3060.Hardware
 		//3. write an event sender
 		public void OnActivateEvent(object sender)
 		{
-			if (ActivateEvent!=null)
+			ActivateDelegate handlers = ActivateEvent;
+			if (handlers!=null)
 			{
-				ActivateEvent(sender);
+				handlers(sender);
 			}
 		}
 		#endregion -----------------------------------------------------
@@ -131,9 +138,10 @@ namespace M3060.Hardware
 		//3. write an event sender
 		public void OnDeactivateEvent(object sender)
 		{
-			if (DeactivateEvent !=null)
+			DeactivateDelegate handlers = DeactivateEvent;
+			if (handlers !=null)
 			{
-				DeactivateEvent(sender);
+				handlers(sender);
 			}
 		}
 		#endregion -----------------------------------------------------

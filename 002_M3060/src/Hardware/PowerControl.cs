@@ -258,8 +258,9 @@ namespace M3060.Hardware
                                             uint.MaxValue);
 
                                 // Invoke Event
-                                if (ShutdownEvent != null)
-                                    ShutdownEvent(this, new EventArgs());
+                                EventHandler shutdownHandlers = ShutdownEvent;
+                                if (shutdownHandlers != null)
+                                    shutdownHandlers(this, new EventArgs());
 
                             }
                             shutdownForm.pbShutDown.Value = powerOffCount;
@@ -312,16 +313,18 @@ namespace M3060.Hardware
                 // request
                 {
                     // power off key down event happened
-                    if (PowerKeyDownEvent != null)
-                        PowerKeyDownEvent(this, new EventArgs());
+                    EventHandler keyDownHandlers = PowerKeyDownEvent;
+                    if (keyDownHandlers != null)
+                        keyDownHandlers(this, new EventArgs());
 
                     // wait until key is up
                     dwReturnVal = alnerex_driver.ALNEREX_WaitForSingleObject(
                                     powerKeyUpHandle, uint.MaxValue);
 
                     // unleash event for power off key up event
-                    if (PowerKeyUpEvent != null)
-                        PowerKeyUpEvent(this, new EventArgs());
+                    EventHandler keyUpHandlers = PowerKeyUpEvent;
+                    if (keyUpHandlers != null)
+                        keyUpHandlers(this, new EventArgs());
                 }
 
             } // while (runThread)
@@ -384,6 +387,7 @@ namespace M3060.Hardware
                 proc.Start();
             }
             catch { }
+            proc.Dispose();
 
         }
     }

@@ -164,9 +164,10 @@ namespace M3060.Hardware
 				{
 					// Terminate the wait loop...
 					shutdown = true;
-					if(null != ExitApplicationEvent)
+					EventHandler exitHandlers = ExitApplicationEvent;
+					if(null != exitHandlers)
 					{
-						ExitApplicationEvent(this,new EventArgs());
+						exitHandlers(this,new EventArgs());
 					}
 					// Returns without raising ShutdownEvent, so an application exit never runs the
 					// shutdown path.
@@ -244,25 +245,28 @@ namespace M3060.Hardware
 				else
 				{
 					// Publish Power Key Down Here...
-					if(null != PowerKeyDownEvent)
+					EventHandler keyDownHandlers = PowerKeyDownEvent;
+					if(null != keyDownHandlers)
 					{
 						// When neither shutdown nor the notice applies, the application gets down
 						// and up events and decides for itself what the key press means.
-						PowerKeyDownEvent(this,new EventArgs());
+						keyDownHandlers(this,new EventArgs());
 					}
 					// Loop forever while the button is depressed...
 					result = alnerex_driver.ALNEREX_WaitForSingleObject(powerKeyUpHandle,UInt32.MaxValue);
 
-					if(null != PowerKeyUpEvent)
+					EventHandler keyUpHandlers = PowerKeyUpEvent;
+					if(null != keyUpHandlers)
 					{
-						PowerKeyUpEvent(this,new EventArgs());
+						keyUpHandlers(this,new EventArgs());
 					}
 				}
 			}// while(false == shutdown)
 			// Perform the shutdown activities here ...
-			if(null != ShutdownEvent)
+			EventHandler shutdownHandlers = ShutdownEvent;
+			if(null != shutdownHandlers)
 			{
-				ShutdownEvent(this,new EventArgs());
+				shutdownHandlers(this,new EventArgs());
 			}
 		}// WaitForPowerOffRequest()
 
@@ -314,6 +318,7 @@ namespace M3060.Hardware
             catch
             {
             }
+            p.Dispose();
 
 			// Wakes the monitor thread through wait index 1, which raises ExitApplicationEvent and
 			// ends the thread.

@@ -469,13 +469,15 @@ namespace M3060.Weighing
         }
 
         /// <summary>
-        /// The check and the invoke are not locked together, unlike add and remove.
+        /// The handlers are read once, so a remove on another thread between the check and the
+        /// invoke cannot leave a null to call.
         /// </summary>
         public void OnDisplayUpdate(Object sender, DisplayUpdateEventArgs eventArgs)
         {
-            if(displayUpdateHandlers != null)
+            DisplayUpdateDelegate handlers = displayUpdateHandlers;
+            if(handlers != null)
             {
-                displayUpdateHandlers(sender, eventArgs);
+                handlers(sender, eventArgs);
             }
         }
         #endregion
@@ -497,9 +499,10 @@ namespace M3060.Weighing
 
         public void OnZeroComplete(Object sender, ScaleZeroRequestEventArgs eventArgs)
         {
-            if(zeroCompleteHandlers != null)
+            ZeroCompleteDelegate handlers = zeroCompleteHandlers;
+            if(handlers != null)
             {
-                zeroCompleteHandlers(sender, eventArgs);
+                handlers(sender, eventArgs);
             }
         }
         #endregion
@@ -521,9 +524,10 @@ namespace M3060.Weighing
 		
         public void OnTareComplete(Object sender, ScaleTareRequestEventArgs eventArgs)
         {
-            if(tareCompleteHandlers != null)
+            TareCompleteDelegate handlers = tareCompleteHandlers;
+            if(handlers != null)
             {
-                tareCompleteHandlers(sender, eventArgs);
+                handlers(sender, eventArgs);
             }
         }
         #endregion
@@ -545,9 +549,10 @@ namespace M3060.Weighing
 
         public void OnPrintComplete(Object sender, ScalePrintRequestEventArgs eventArgs)
         {
-            if(printCompleteHandlers != null)
+            PrintCompleteDelegate handlers = printCompleteHandlers;
+            if(handlers != null)
             {
-                printCompleteHandlers(sender, eventArgs);
+                handlers(sender, eventArgs);
             }
         }
         #endregion
@@ -569,9 +574,10 @@ namespace M3060.Weighing
 
         public void OnAccumComplete(Object sender, ScaleAccumRequestEventArgs eventArgs)
         {
-            if(accumCompleteHandlers != null)
+            AccumCompleteDelegate handlers = accumCompleteHandlers;
+            if(handlers != null)
             {
-                accumCompleteHandlers(sender, eventArgs);
+                handlers(sender, eventArgs);
             }
         }
         #endregion

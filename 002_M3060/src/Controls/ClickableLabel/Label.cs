@@ -82,7 +82,7 @@ namespace M3060.Controls.ClickableLabel
 
             else if (this.BorderStyle == BorderStyle.Fixed3D)
             {
-                draw.DrawRectangle(renderborder, ClientRectangle);
+                draw.DrawRectangle(renderborder, 0, 0, Width - 1, Height - 1);
             }
 
             // draw a 5 pixel red corner if the field is editable
