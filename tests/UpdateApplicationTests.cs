@@ -92,6 +92,18 @@ namespace M3060.Tests
             Assert.False(progress.Enabled, "the update did not finish");
         }
 
+        // Applies the first package on the list, which must end in a read error; returns the files count.
+        private static string UpdateWithReadError()
+        {
+            frmSelectUpdate form = ShowUpdater();
+            Key(form, Keys.Enter);
+            PumpUntilDone(form);
+            Assert.Equal("Error During Read and/or Write", Text(form, "lblUpdateStatus"));
+            string count = Text(form, "lblCurrentOperation");
+            form.Dispose();
+            return count;
+        }
+
         // The weighing program's stand-in: on EXIT_APPLICATION it takes 1.5 s to close.
         private static Process StartWeighingProgram()
         {
@@ -140,6 +152,15 @@ namespace M3060.Tests
                 Key(form, Keys.Enter);
                 Assert.True(form.IsDisposed);
                 Assert.Equal(0L, Convert.ToInt64(driver.ALNEREX_WaitForSingleObject(pullPower, 0)));
+
+                // A package cut short inside its second header, then inside its first file's bytes,
+                // then one whose size is not a number: each ends in a read error.
+                using (FileStream file = File.Open(package, FileMode.Open)) { file.SetLength(300070); }
+                Assert.Equal("1 of 2 Files Successfully Updated", UpdateWithReadError());
+                using (FileStream file = File.Open(package, FileMode.Open)) { file.SetLength(200000); }
+                Assert.Equal("0 of 1 Files Successfully Updated", UpdateWithReadError());
+                File.WriteAllText(package, "\r\n[BITMAP;\\ALNEREX_DRV1\\AppsUpd.bmp;six]\r\nbitmap");
+                Assert.Equal("0 of 0 Files Successfully Updated", UpdateWithReadError());
             }
             finally
             {

@@ -35,6 +35,7 @@ namespace M3060_Update_Application
         private static string DiskName;
         public static string CurrentFile;
         private static Mutex ProgressMutex;
+        private static object MonitorLock = new object();
 
         // Public Members
         public static bool UpdateComplete = false;
@@ -64,12 +65,16 @@ namespace M3060_Update_Application
         }
         public static void StopMonitor()
         {
-            if (started)
+            // Waits for a progress poll that is using the mutex
+            lock (MonitorLock)
             {
-                // Close Synchrnization Assets
-                ProgressMutex.Close();
-                ProgressMutex = null;
-                started = false;
+                if (started)
+                {
+                    // Close Synchrnization Assets
+                    ProgressMutex.Close();
+                    ProgressMutex = null;
+                    started = false;
+                }
             }
         }
         // Determine the progress of the update
@@ -77,17 +82,20 @@ namespace M3060_Update_Application
         {
             double progress = 0;
 
-            if (started)
+            lock (MonitorLock)
             {
-                // Protect Global Resource
-                ProgressMutex.WaitOne();
-
-                if (updating)
+                if (started)
                 {
-                    progress = ((double) FileProgress / (double)FileLength) * 100;
+                    // Protect Global Resource
+                    ProgressMutex.WaitOne();
+
+                    if (updating)
+                    {
+                        progress = ((double) FileProgress / (double)FileLength) * 100;
+                    }
+                    // Release Global Resource
+                    ProgressMutex.ReleaseMutex();
                 }
-                // Release Global Resource
-                ProgressMutex.ReleaseMutex();
             }
 
             return ((int) progress);
@@ -296,26 +304,48 @@ namespace M3060_Update_Application
                     int Hi = 2;
                     int Hj = 2;
                     int Hk = 2;
-                    while (Hj == 2)
+                    int FileType;
+                    string FileName;
+                    long FileSize;
+                    try
                     {
-                        // Look for header end
-                        if (FileBuffer[Hk] == 0x5D)
+                        while (Hj == 2)
                         {
-                            Hj = Hk;
+                            // Look for header end
+                            if (FileBuffer[Hk] == 0x5D)
+                            {
+                                Hj = Hk;
+                            }
+                            Hk++;
                         }
-                        Hk++;
+                        string HeaderString = System.Text.Encoding.ASCII.GetString(FileBuffer, Hi, Hj - Hi + 1);
+
+                        // parse the header
+
+                        // Parse fields;
+                        int NextSemi = HeaderString.IndexOf(';');
+                        int NextSemi2 = HeaderString.IndexOf(';', NextSemi + 1);
+
+                        FileType = GetFileType(HeaderString.Substring(1, NextSemi - 1));
+                        FileName = HeaderString.Substring(NextSemi + 1, (NextSemi2 - NextSemi - 1));
+                        FileSize = Int64.Parse(HeaderString.Substring(NextSemi2 + 1, (HeaderString.Length - NextSemi2 - 2)));
                     }
-                    string HeaderString = System.Text.Encoding.ASCII.GetString(FileBuffer, Hi, Hj - Hi + 1);
+                    catch
+                    {
+                        // Header without an end or with a bad field
+                        ProgressMutex.WaitOne();
 
-                    // parse the header
+                        UpdateResults.ErrorCode |= ERROR_CODE_READ_ERROR;
 
-                    // Parse fields;
-                    int NextSemi = HeaderString.IndexOf(';');
-                    int NextSemi2 = HeaderString.IndexOf(';', NextSemi + 1);
+                        updating = false;
+                        UpdateComplete = true;
 
-                    int FileType = GetFileType(HeaderString.Substring(1, NextSemi - 1));
-                    string FileName = HeaderString.Substring(NextSemi + 1, (NextSemi2 - NextSemi - 1));
-                    long FileSize = Int64.Parse(HeaderString.Substring(NextSemi2 + 1, (HeaderString.Length - NextSemi2 - 2)));
+                        ProgressMutex.ReleaseMutex();
+
+                        StopMonitor();
+                        NewFile.Close();
+                        return;
+                    }
 
                     // Update the current file being written
                     ProgressMutex.WaitOne();
@@ -410,6 +440,11 @@ namespace M3060_Update_Application
                                 try
                                 {
                                     NumRead = NewFile.Read(FileBuffer, 0, NumToRead);
+                                    if (NumRead == 0)
+                                    {
+                                        // The file ends before the size its header gives
+                                        throw new EndOfStreamException();
+                                    }
                                 }
                                 catch
                                 {
@@ -686,25 +721,34 @@ namespace M3060_Update_Application
                     HeaderStart = 2;
                     HeaderEnd = 2;
                     EndHeader = 2;
-                    while (HeaderEnd == 2)
+                    try
                     {
-                        // Look for header end
-                        if (FileBuffer[EndHeader] == 0x5D)
+                        while (HeaderEnd == 2)
                         {
-                            HeaderEnd = EndHeader;
+                            // Look for header end
+                            if (FileBuffer[EndHeader] == 0x5D)
+                            {
+                                HeaderEnd = EndHeader;
+                            }
+                            EndHeader++;
                         }
-                        EndHeader++;
+                        HeaderString = System.Text.Encoding.ASCII.GetString(FileBuffer, HeaderStart, HeaderEnd - HeaderStart + 1);
+
+                        // parse the header
+                        // Parse fields;
+                        NextSemi = HeaderString.IndexOf(';');
+                        NextSemi2 = HeaderString.IndexOf(';', NextSemi + 1);
+
+                        int FileType = GetFileType(HeaderString.Substring(1, NextSemi - 1));
+                        string FileName = HeaderString.Substring(NextSemi + 1, (NextSemi2 - NextSemi - 1));
+                        FileSize = Int64.Parse(HeaderString.Substring(NextSemi2 + 1, (HeaderString.Length - NextSemi2 - 2)));
                     }
-                    HeaderString = System.Text.Encoding.ASCII.GetString(FileBuffer, HeaderStart, HeaderEnd - HeaderStart + 1);
-
-                    // parse the header
-                    // Parse fields;
-                    NextSemi = HeaderString.IndexOf(';');
-                    NextSemi2 = HeaderString.IndexOf(';', NextSemi + 1);
-
-                    int FileType = GetFileType(HeaderString.Substring(1, NextSemi - 1));
-                    string FileName = HeaderString.Substring(NextSemi + 1, (NextSemi2 - NextSemi - 1));
-                    FileSize = Int64.Parse(HeaderString.Substring(NextSemi2 + 1, (HeaderString.Length - NextSemi2 - 2)));
+                    catch
+                    {
+                        // Header without an end or with a bad field
+                        NewFile.Close();
+                        return (0);
+                    }
 
                     TotalFiles++;
                     CurrentSize = CurrentSize + HeaderEnd + 3 + FileSize;
