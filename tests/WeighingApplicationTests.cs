@@ -344,8 +344,13 @@ namespace M3060.Tests
         public void MenusEnteredAndLeftReleaseAndReopenThePorts()
         {
             Wait(() => PortOpen(1) && PortOpen(2) && PortOpen(3), 5000, "ports open");
+            // a print just before: its 5 s message timer ticks while the menus have the ports
+            WaitWeight("12.5");
+            Touch("pBoxPrint_Click");
+            WaitMessage("Print|Print Success.");
             Signal("NOTIFY_ENTER_MENUS_EVENT");
             Wait(() => !PortOpen(1) && !PortOpen(2) && !PortOpen(3), 5000, "ports released");
+            Wait(() => !OnUi(() => Field<System.Windows.Forms.Timer>("displayMessageTimer").Enabled), 8000, "the message timer");
 
             Signal("NOTIFY_EXIT_MENUS_EVENT");
             Wait(() => PortOpen(1) && PortOpen(2) && PortOpen(3), 5000, "ports reopened");
