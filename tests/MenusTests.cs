@@ -365,6 +365,29 @@ namespace M3060.Tests
         {
             Form1 menu = Open();
             M3060Database.AddErrorLogRecord(20999, M3060Database.ERROR_SEVERITY.WARNING, "Test error message");
+            // At USER level there is no Clear All: C neither asks nor clears.
+            frmErrorLogViewer user = new frmErrorLogViewer();
+            user.AccessLevel = clsMenu.MENU_ACCESS_LEVEL.USER;
+            user.Show();
+            int logged = Query("SELECT * FROM ErrorLog").Rows.Count;
+            bool asked = false;
+            System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer();
+            answer.Interval = 50;
+            answer.Tick += delegate
+            {
+                M3060.Controls.MsgBox box = Application.OpenForms.OfType<M3060.Controls.MsgBox>().LastOrDefault(form => form.Visible);
+                if (box != null)
+                {
+                    asked = true;
+                    box.DialogResult = DialogResult.Yes;
+                }
+            };
+            answer.Start();
+            Key(user, "frmErrorLogViewer_KeyUp", Keys.C);
+            answer.Dispose();
+            user.Close();
+            Assert.False(asked);
+            Assert.Equal(logged, Query("SELECT * FROM ErrorLog").Rows.Count);
             int before = -1, after = -1;
             string details = "";
             OnDialog<frmErrorLogViewer>(viewer =>
@@ -400,10 +423,40 @@ namespace M3060.Tests
             });
             Choose(menu, "LOGS");
             Choose(menu, "Maintenance Log");
+
+            // Shown again after a clear, once new records exist: the grid, its style and the row
+            // paged to come back.
+            frmMaintenance again = new frmMaintenance();
+            M3060Database.AddMaintenanceRecord("Calibration", "ZERO CALIBRATION");
+            M3060Database.AddMaintenanceRecord("Calibration", "SPAN CALIBRATION");
+            OnDialog<frmMaintenance>(viewer =>
+            {
+                Key(viewer, "frmMaintenance_KeyUp", Keys.Down);
+                Key(viewer, "frmMaintenance_KeyUp", Keys.C);
+                Key(viewer, "frmMaintenance_KeyUp", Keys.Escape);
+            });
+            again.ShowDialog();
+            M3060Database.AddMaintenanceRecord("Calibration", "ZERO CALIBRATION");
+            M3060Database.AddMaintenanceRecord("Calibration", "SPAN CALIBRATION");
+            bool grid = false, label = true;
+            int row = -1;
+            OnDialog<frmMaintenance>(viewer =>
+            {
+                grid = Field<DataGrid>(viewer, "dgMaintenance").Visible;
+                label = Field<Label>(viewer, "lblNoRecords").Visible;
+                row = Field<DataGrid>(viewer, "dgMaintenance").CurrentRowIndex;
+                Key(viewer, "frmMaintenance_KeyUp", Keys.C);
+                Key(viewer, "frmMaintenance_KeyUp", Keys.Escape);
+            });
+            again.ShowDialog();
+            again.Dispose();
             menu.Close();
 
             Assert.Equal(2, shown);
             Assert.Equal(0, Query("SELECT * FROM Maintenance").Rows.Count);
+            Assert.True(grid);
+            Assert.False(label);
+            Assert.Equal(1, row);
         }
     
         [Fact]

@@ -99,13 +99,13 @@ namespace M3060_Menus
         private void HandleDown()
         {
             // This is the index of the last row. The down step is clamped to it, so paging never
-            // runs past the end of the table.
+            // runs past the end of the table; an empty table gives row 0, as HandleUp does.
             int higheside = ds.Tables["AuditTrail"].Rows.Count - 1;
             // With 25 rows, 7 visible and row 21 selected, 21 + 7 = 28, which is clamped to 24.
             m_Selected += dgAudit.VisibleRowCount;
             if (m_Selected > higheside)
             {
-                m_Selected = higheside;
+                m_Selected = Math.Max(higheside, 0);
             }
             dgAudit.CurrentRowIndex = m_Selected;
         }
@@ -421,6 +421,8 @@ namespace M3060_Menus
                 myTableStyle.GridColumnStyles.Add(OldValueColumns);
                 myTableStyle.GridColumnStyles.Add(NewValueColumns);
 
+                // A repeated Load replaces the style added by the previous one.
+                dgAudit.TableStyles.Clear();
                 dgAudit.TableStyles.Add(myTableStyle);
 
                 dgAudit.CurrentRowIndex = m_Selected;
@@ -428,8 +430,10 @@ namespace M3060_Menus
             catch (Exception ex)
             {
                 // A load failure is only logged, under code 20010. The form still opens, with
-                // whatever the grid holds.
+                // the grid bound to an empty table if the query left none, so paging and
+                // printing find one.
                 M3060Database.AddErrorLogRecord(20010, M3060Database.ERROR_SEVERITY.ERROR, "AuditTrailLoad - " + ex.ToString());
+                dgAudit.DataSource = ds.Tables["AuditTrail"] ?? ds.Tables.Add("AuditTrail");
             }
             // ResumeLayout is outside the try block so layout resumes even after a failure.
             dgAudit.ResumeLayout();

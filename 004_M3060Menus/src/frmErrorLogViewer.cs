@@ -224,10 +224,10 @@ namespace M3060_Menus
                     ds.Clear();
                     da.Fill(ds, "ErrorLog");
                     dgErrorLog.Refresh();
+                    record_count = ds.Tables["ErrorLog"].Rows.Count;
 
                     ShowScrollButtons();
                     UpdateErrorLogDisplay();
-                    record_count = ds.Tables["ErrorLog"].Rows.Count;
                 }
 
                 // The message box is disposed whether the answer is Yes or No, and focus comes
@@ -434,7 +434,9 @@ namespace M3060_Menus
                 else if (e.KeyCode == System.Windows.Forms.Keys.C)
                 {
                     e.Handled = true;
-                    HandleClearAll();
+                    // DIAGNOSTIC and USER levels have no Clear All, by key as by image.
+                    if ((m_AccessLevel != clsMenu.MENU_ACCESS_LEVEL.DIAGNOSTIC) && (m_AccessLevel != clsMenu.MENU_ACCESS_LEVEL.USER))
+                        HandleClearAll();
                 }
                 else if (e.KeyCode == System.Windows.Forms.Keys.F)
                 {
@@ -590,6 +592,8 @@ namespace M3060_Menus
                     dgs.GridColumnStyles.Add(col2);
                     dgs.GridColumnStyles.Add(col3);
 
+                    // A repeated Load replaces the style added by the previous one.
+                    dgErrorLog.TableStyles.Clear();
                     dgErrorLog.TableStyles.Add(dgs);
 
                     // The bottom-right corner of cell (0,0) is the reference point for the
@@ -616,7 +620,10 @@ namespace M3060_Menus
                 catch (Exception ex)
                 {
                     M3060Database.AddErrorLogRecord(20027, M3060Database.ERROR_SEVERITY.ERROR, "ErrorLogViewerLoad - " + ex.ToString());
-
+                    // A failed query leaves no table; an empty one lets the display below show
+                    // that no logs are available.
+                    if (null == ds.Tables["ErrorLog"])
+                        ds.Tables.Add("ErrorLog");
                 }// try/catch
 
                 dgErrorLog.ResumeLayout();

@@ -281,6 +281,9 @@ namespace M3060_Menus
 				}
 				else
 				{
+					// A clear or an empty table on an earlier load may have left the label in place.
+					lblNoRecords.Visible = false;
+					dgMaintenance.Visible = true;
 					dgMaintenance.DataSource = ds.Tables["Maintenance"];
 
 					DataGridTextBoxColumn	colRecordID	= new DataGridTextBoxColumn();
@@ -312,8 +315,10 @@ namespace M3060_Menus
 					myGridStyle.GridColumnStyles.Add(colDescription);
 					myGridStyle.GridColumnStyles.Add(colInfo);
 
-					// Assigning styles to the dgMaintenance object
+					// Assigning styles to the dgMaintenance object; a repeated Load replaces the
+					// style added by the previous one.
 
+					dgMaintenance.TableStyles.Clear();
 					dgMaintenance.TableStyles.Add(myGridStyle);
 
 					// Must come after the source is bound. Before that the grid has no rows to

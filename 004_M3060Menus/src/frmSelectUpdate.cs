@@ -181,8 +181,8 @@ namespace M3060_Menus
                 // write it to the startup file....
                 try
                 {
-                    // A failed write is ignored. The label and the launch prompt still update,
-                    // even though the stored start-up entry may not have changed.
+                    // After a failed write the label and the launch prompt stay as they were,
+                    // since the stored start-up entry has not changed.
                     using (StreamWriter sw = new StreamWriter("\\ALNEREX_DRV1\\startup.dat"))
                     {
                         sw.WriteLine(strCurrApp);
@@ -190,6 +190,7 @@ namespace M3060_Menus
                 }
                 catch
                 {
+                    return;
                 }
 
                 // display it...
