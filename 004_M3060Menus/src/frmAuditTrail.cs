@@ -171,8 +171,9 @@ namespace M3060_Menus
                         mSerialSettings = mConfigSettings.m_ComPort1Configuration;
                         break;
                 }
-                // Only these five fields are taken from the stored port configuration for the
-                // print session.
+                // Only these six fields are taken from the stored port configuration for the
+                // print session; Power keeps the port's supply on where it is set on.
+                printersettings.Power = mSerialSettings.Power;
                 printersettings.Baud = mSerialSettings.Baud;
                 printersettings.DataBits = mSerialSettings.DataBits;
                 printersettings.StopBits = mSerialSettings.StopBits;
