@@ -347,6 +347,14 @@ namespace M3060.Tests
                 driver.ALNEREX_SetEvent(up);
                 Until(() => !Shown(diag, "pbOnOffClicked"), "the power key released");
                 Assert.True(Shown(diag, "pbOnOff"));
+
+                // Another window takes the focus for a moment; the power key is followed again after.
+                Call(diag, "OnDeactivate", EventArgs.Empty);
+                Call(diag, "OnActivated", EventArgs.Empty);
+                driver.ALNEREX_SetEvent(down);
+                Until(() => Shown(diag, "pbOnOffClicked"), "the power key pressed after reactivation");
+                driver.ALNEREX_SetEvent(up);
+                Until(() => Shown(diag, "pbOnOff"), "the power key released after reactivation");
             }
             finally
             {
@@ -365,6 +373,11 @@ namespace M3060.Tests
             Until(() => Text(seal, "lblSwitchPosition") == "UNSEALED", "the broken seal");
             Register(SEAL, new byte[] { 0x10, 0, 0, 0 });
             Until(() => Text(seal, "lblSwitchPosition") == "SEALED", "the seal");
+            // Another window takes the focus for a moment; the switch is followed again after.
+            Call(seal, "OnDeactivate", EventArgs.Empty);
+            Call(seal, "OnActivated", EventArgs.Empty);
+            Register(SEAL, new byte[] { 0x00, 0, 0, 0 });
+            Until(() => Text(seal, "lblSwitchPosition") == "UNSEALED", "the seal broken after reactivation");
             seal.Close();
 
             frmTouchDiag touch = Show(new frmTouchDiag());
@@ -383,6 +396,13 @@ namespace M3060.Tests
             Assert.Equal("Inactive", Text(trips, "lblInput1Value"));
             Call(trips, "lblOutput3Value_Click", trips, EventArgs.Empty);
             Until(() => Register(SHIFT_OUT, null) == 0xFF, "output 3 off");
+            // Another window comes in front for a moment; inputs and outputs are followed again after.
+            Call(trips, "OnDeactivate", EventArgs.Empty);
+            Call(trips, "OnActivated", EventArgs.Empty);
+            Register(SHIFT_IN, new byte[] { 0xFF, 0xFF });
+            Call(trips, "lblOutput3_Click", trips, EventArgs.Empty);
+            Until(() => Register(SHIFT_OUT, null) == (0xFF & ~0x80), "output 3 on after reactivation");
+            Until(() => Text(trips, "lblInput2Value") == "Inactive", "input 2 after reactivation");
             trips.Close();
         }
 

@@ -246,6 +246,7 @@ namespace M3060_Menus
             this.Name = "frmAnalogCardDiag";
             this.Text = "frmAnalogCardDiag";
             this.Deactivate += new System.EventHandler(this.frmAnalogCardDiag_Deactivate);
+            this.Activated += new System.EventHandler(this.frmAnalogCardDiag_Activated);
             this.Load += new System.EventHandler(this.frmAnalogCardDiag_Load);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.frmAnalogCardDiag_Paint);
             this.KeyUp += new KeyEventHandler(this.frmAnalogCardDiag_KeyUp);
@@ -315,10 +316,18 @@ namespace M3060_Menus
 
         private void frmAnalogCardDiag_Deactivate(object sender, System.EventArgs e)
         {
-            // Detaching here stops further readings, and m_ButtonsAlive stays false until the next
-            // Paint.
+            // Detaching here stops further readings until Activated attaches the handler again, and
+            // m_ButtonsAlive stays false until the next Paint.
             m_ScaleObject.DisplayUpdateEvent -= new M3060.Weighing.Scale.DisplayUpdateDelegate(this.scaleDisplayUpdate);
             m_ButtonsAlive = false;
+        }
+
+        private void frmAnalogCardDiag_Activated(object sender, System.EventArgs e)
+        {
+            // Load attached the handler for the first activation, so it is taken off first to be
+            // attached only once.
+            m_ScaleObject.DisplayUpdateEvent -= new M3060.Weighing.Scale.DisplayUpdateDelegate(this.scaleDisplayUpdate);
+            m_ScaleObject.DisplayUpdateEvent += new M3060.Weighing.Scale.DisplayUpdateDelegate(this.scaleDisplayUpdate);
         }
 
         private void HandleEscape()

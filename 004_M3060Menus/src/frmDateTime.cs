@@ -345,17 +345,16 @@ namespace M3060_Menus
                     }
                     // Both the date text and its parsing follow the current culture, so the short
                     // date written here is read back in the same format. A parse or set failure is
-                    // caught and logged below.
+                    // caught and logged below, and the dialog then reports Cancel.
                     DateTime newtime = Convert.ToDateTime(dtpDate.SelectionStart.Date.ToShortDateString() + " " + Time);
                     M3060.Controls.DateTimeControl.SetTime(newtime);
+                    this.DialogResult = DialogResult.OK;
                 }
                 catch (Exception ex)
                 {
                     M3060Database.AddErrorLogRecord(20001, M3060Database.ERROR_SEVERITY.ERROR, "Date Time Form - " + ex.ToString());
+                    this.DialogResult = DialogResult.Cancel;
                 }
-                // The result stays OK even when the catch block has logged a failure, so callers
-                // cannot tell from DialogResult whether the clock was actually set.
-                this.DialogResult = DialogResult.OK;
 
             }
             else

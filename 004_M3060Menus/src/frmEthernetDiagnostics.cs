@@ -46,6 +46,12 @@ namespace M3060_Menus
 			{
 				components.Dispose();
 			}
+			// The exit bitmaps made in Load are not disposed with their picture boxes.
+			if (disposing && (pbOk.Image != null))
+			{
+				pbOk.Image.Dispose();
+				pbOkClicked.Image.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 

@@ -97,6 +97,14 @@ namespace M3060_Menus
         {
             this.tmrPowerTimer.Enabled = true;           
             FLI425Globals.m_InKeypadDiagnostics = true;
+
+            // Deactivate closed the handles and stopped the monitor thread, so they are opened
+            // and started again here.
+            if (!this.runThread)
+            {
+                this.runThread = true;
+                StartMonitoring();
+            }
         }
 
         private void frmKeypadDiag_Deactivate(object sender, EventArgs e)

@@ -126,6 +126,7 @@ namespace M3060_Menus
             this.Name = "frmSealSwitchDiag";
             this.Text = "frmSealDiag";
             this.Deactivate += new System.EventHandler(this.frmSealDiag_Deactivate);
+            this.Activated += new System.EventHandler(this.frmSealDiag_Activated);
             this.Load += new System.EventHandler(this.frmSealDiag_Load);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.frmSealDiag_Paint);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmSealDiag_KeyUp);
@@ -217,10 +218,15 @@ namespace M3060_Menus
 
         private void frmSealDiag_Deactivate(object sender, System.EventArgs e)
         {
-            // Deactivate stops polling and disarms the buttons. Load re-enables the timer, and the
-            // next Paint re-arms the buttons.
+            // Deactivate stops polling and disarms the buttons. Activated re-enables the timer, and
+            // the next Paint re-arms the buttons.
             m_ButtonsAlive = false;
             tmrUpdate.Enabled = false;
+        }
+
+        private void frmSealDiag_Activated(object sender, System.EventArgs e)
+        {
+            tmrUpdate.Enabled = true;
         }
 
         #endregion // End of Form Handlers

@@ -41,6 +41,12 @@ namespace M3060_Menus
             {
                 components.Dispose();
             }
+            // The exit bitmaps made in Load are not disposed with their picture boxes.
+            if (disposing && (pbOK.Image != null))
+            {
+                pbOK.Image.Dispose();
+                pbOKClicked.Image.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -139,6 +139,7 @@ namespace M3060_Menus
             Font temp_font = new Font("Tahoma", 12);
             int position_display_width = (int)graphics.MeasureString(this.lblPosition.Text, temp_font).Width + 2;
 
+            temp_font.Dispose();
             graphics.Dispose();
             this.lblPosition.Width = position_display_width;
 

@@ -151,8 +151,13 @@ namespace M3060_Menus
         {
             m_ButtonsAlive = false;
             // Stops the polling while another window is in front. Outputs keep whatever state was
-            // last written, and Load starts the timer again.
+            // last written, and Activated starts the timer again.
             tmrUpdate.Enabled = false;
+        }
+
+        private void frmTripsDiag_Activated(object sender, EventArgs e)
+        {
+            tmrUpdate.Enabled = true;
         }
         #endregion
 
@@ -447,6 +452,7 @@ namespace M3060_Menus
             this.Name = "frmTripsDiag";
             this.Text = "frmTripsDiag";
             this.Deactivate += new System.EventHandler(this.frmTripsDiag_Deactivate);
+            this.Activated += new System.EventHandler(this.frmTripsDiag_Activated);
             this.Load += new System.EventHandler(this.frmTripsDiag_Load);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.frmTripsDiag_Paint);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmTripsDiag_KeyUp);
