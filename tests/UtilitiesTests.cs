@@ -92,6 +92,7 @@ namespace M3060.Tests
             string secret = Encryption.Encrypt("WEP key 1234");
             Assert.NotEqual("WEP key 1234", secret);
             Assert.Equal("WEP key 1234", Encryption.Decrypt(secret));
+            Assert.Equal("Clé Wi-Fi ü", Encryption.Decrypt(Encryption.Encrypt("Clé Wi-Fi ü")));
         }
 
         [Fact]

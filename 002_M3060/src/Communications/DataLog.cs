@@ -129,9 +129,9 @@ namespace M3060.Communications
 						if(m_ItemsInLog > m_LogSize)
 						{
 							m_ItemsInLog = m_LogSize;
-							// With LogSize 4 and five messages written, WriteIndex is 1 and this
-							// yields 2.
-							m_LeastRecentIndex = m_WriteIndex + 1;
+							// The next slot to write holds the oldest message: with LogSize 4 and
+							// five messages written, WriteIndex is 1 and so is this.
+							m_LeastRecentIndex = m_WriteIndex;
 							if(m_LeastRecentIndex >= m_LogSize)
 							{
 								m_LeastRecentIndex = 0;

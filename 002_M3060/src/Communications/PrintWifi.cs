@@ -322,9 +322,10 @@ namespace M3060.Communications
 
                 m_config = config;
 				localPort = config.Port;
-				// Throws if the saved IP text does not parse, before anything is written to the
-				// registry.
-				localAddress = System.Net.IPAddress.Parse(config.IP.Address);
+				// Returns false if the saved IP text does not parse, before anything is written to
+				// the registry.
+				if (!System.Net.IPAddress.TryParse(config.IP.Address, out localAddress))
+					return false;
 				localSubnet = config.SubnetMask.Address;
 				localGateway = config.Gateway.Address;
                 localDNS = config.DNS.Address;
@@ -388,6 +389,7 @@ namespace M3060.Communications
                     alnerex_stream.ALNEREX_CreateFile("CFR1:");
 
                     //Create Monitor Notification Thread
+                    run_threads = true;
                     notificationThread = new System.Threading.Thread(new System.Threading.ThreadStart(monitor_AdapterNotification));
                     // The thread starts before the adapter query and rebind below, so
                     // notifications raised by the rebind are not missed.
@@ -398,9 +400,9 @@ namespace M3060.Communications
                     //Rebind Adapter to Protocols
                     if (adapter_present)
                     {
-                        // Retries with no delay and no limit until RebindAdapter stops throwing,
-                        // so Init blocks here while the rebind keeps failing.
-                        while (!rebind_success)
+                        // Retries once a second while the card is still listed; once it has gone,
+                        // the notification thread rebinds on the card's next bind notification.
+                        while (!rebind_success && adapter_present)
                         {
                             try
                             {
@@ -411,6 +413,9 @@ namespace M3060.Communications
                             catch
                             {
                                 WifiDataLog.LogData("Error Occurred while Rebinding Adapter", WifiDataLogModule, WifiDataLogLevel);
+                                System.Threading.Thread.Sleep(1000);
+                                adapter_present = false;
+                                getAdapterInfo();
                             }
                         }
                     }
@@ -588,6 +593,8 @@ namespace M3060.Communications
                 run_threads = false;
                 alnerex_stream.ALNEREX_SetEvent(eventHandle);
                 notificationThread.Join();
+                alnerex_stream.ALNEREX_CloseHandle(eventHandle);
+                alnerex_stream.ALNEREX_CloseHandle();
                 deinit_socket();
             }
                      

@@ -105,8 +105,8 @@ namespace M3060.Communications
       //initialize parameters
       SerialDebugCatagory = name;
 
-      // Any exception during setup returns false, yet initialized stays true, so a later Init call
-      // returns false until DeInit runs.
+      // Any exception during setup returns false and clears initialized, so a later Init call
+      // can try again.
       try
       {
 
@@ -240,6 +240,7 @@ namespace M3060.Communications
       }
       catch (Exception)
       {
+        initialized = false;
         return false;
       }
       return true;

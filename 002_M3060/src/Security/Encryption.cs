@@ -19,19 +19,20 @@ namespace M3060.Security
         public static string Encrypt(string data)
         {
             // this converts a string to byte array           
-            byte[] sourceBytes = Encoding.ASCII.GetBytes(data);
+            byte[] sourceBytes = Encoding.UTF8.GetBytes(data);
 
             // this stream will serve as our source of bytes to encrypt
             MemoryStream sourceStream = new MemoryStream(sourceBytes);
 
             // this provider will perform the encryption
             DESCryptoServiceProvider desProvider = new DESCryptoServiceProvider();
+            ICryptoTransform desTransform = desProvider.CreateEncryptor(desKey, desIV);
 
             // do the encryption by creating a crypto stream that will
             // encypt bytes as you read them out of it
             CryptoStream cryptoStream = new CryptoStream(
                 sourceStream,
-                desProvider.CreateEncryptor(desKey, desIV),
+                desTransform,
                 CryptoStreamMode.Read);
 
             // get all the encrypted bytes
@@ -51,6 +52,11 @@ namespace M3060.Security
                 }
             } while (count > 0);
 
+            // release the stream, transform and provider
+            cryptoStream.Close();
+            desTransform.Dispose();
+            desProvider.Clear();
+
             // ... and return a Base 64 encoded string to the caller
             return Convert.ToBase64String(encryptedStream.ToArray(), 0, offset);
         }
@@ -65,12 +71,13 @@ namespace M3060.Security
 
             // this will do the actual decryption
             DESCryptoServiceProvider desProvider = new DESCryptoServiceProvider();
+            ICryptoTransform desTransform = desProvider.CreateDecryptor(desKey, desIV);
 
             // create a crypto stream, which will decrypt the bytes as soon as you
             // read them out of the stream
             CryptoStream cryptoStream = new CryptoStream(
                 sourceStream,
-                desProvider.CreateDecryptor(desKey, desIV),
+                desTransform,
                 CryptoStreamMode.Read);
 
             // get the decrypted bytes
@@ -90,8 +97,13 @@ namespace M3060.Security
                 }
             } while (count > 0);
 
+            // release the stream, transform and provider
+            cryptoStream.Close();
+            desTransform.Dispose();
+            desProvider.Clear();
+
             // convert the decrypted bytes to a string and return it
-            return Encoding.ASCII.GetString(decryptedStream.ToArray(), 0, offset);
+            return Encoding.UTF8.GetString(decryptedStream.ToArray(), 0, offset);
         }
     }
 }

@@ -433,6 +433,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			return((byte)temp);
 		}
@@ -465,6 +466,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			return(temp);
 		}
@@ -501,6 +503,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			return(tempArray.intArray[0]);
 		}
@@ -533,6 +536,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			return(tempArray.uintArray[0]);
 		}
@@ -565,6 +569,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			return(tempArray.longArray[0]);
 		}
@@ -597,6 +602,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			return(tempArray.ulongArray[0]);
 		}
@@ -629,6 +635,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			return(tempArray.floatArray[0]);
 		}
@@ -661,6 +668,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			return(tempArray.doubleArray[0]);
 		}
@@ -697,6 +705,7 @@ namespace M3060.Utilities
 			}
 			catch
 			{
+				fShortIOStream.Close();
 			}
 			System.Text.UnicodeEncoding UnicodeIO = new System.Text.UnicodeEncoding();
 

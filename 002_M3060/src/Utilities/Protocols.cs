@@ -32,8 +32,8 @@ namespace M3060.Utilities
         /// </summary>
         public static byte Mod7Checksum(string txt)
         {
-            // Any parse failure, including an empty string or a value too large for Int32, returns
-            // 0, which cannot be told apart from a real checksum of 0.
+            // Any parse failure, including an empty string or a value too large for Int32, is
+            // passed on to the caller rather than returned as a checksum of 0.
             byte result = 0;
             try
             {
@@ -46,7 +46,7 @@ namespace M3060.Utilities
             }
             catch (Exception)
             {
-                // returns zero
+                throw;
             }
 
             return result;

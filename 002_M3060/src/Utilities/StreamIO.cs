@@ -331,15 +331,14 @@ namespace M3060.Utilities
 		}
 
 		/// <summary>
-		/// The buffers are allocated in the opposite order from the other readers. This does not
-		/// matter, because both are assigned before the read.
+		/// Four bytes are read and decoded through floatArray. A failure yields 0.0.
 		/// </summary>
 		public static Single ReadSingleStream(string name, int offset)
 		{
 			Unions.IO_ARRAY tempArray;
 			tempArray = new Unions.IO_ARRAY();
-			tempArray.byteArray = new byte[4];
 			tempArray.floatArray = new Single[1];
+			tempArray.byteArray = new byte[4];
 			try
 			{
 				DriverInterface intMemDriver;

@@ -272,9 +272,12 @@ namespace M3060.Communications
                 EthernetDataLog.LogData("Initializing Wired Ethernet Connection", EthernetDataLogModule, EthernetDataLogLevel);
 
                 localPort = m_config.Port;
-                // IPAddress.Parse throws on a malformed or empty address, and that happens before
-                // the registry is written.
-                localAddress = IPAddress.Parse(m_config.IP.Address);
+                // A malformed or empty address returns false before the registry is written.
+                if (IPAddress.TryParse(m_config.IP.Address, out localAddress) == false)
+                {
+                    enabled = false;
+                    return false;
+                }
                 localSubnet = m_config.SubnetMask.Address;
                 localGateway = m_config.Gateway.Address;
                 localDNS = m_config.DNS.Address;
@@ -323,6 +326,9 @@ namespace M3060.Communications
                     catch
                     {
                         EthernetDataLog.LogData("Error On Rebind", EthernetDataLogModule, EthernetDataLogLevel);
+                        //Look for the adapter again, it may not have been there yet
+                        System.Threading.Thread.Sleep(1000);
+                        getAdapterInfo();
                     }
                 }
                 initialized = true;
@@ -460,6 +466,8 @@ namespace M3060.Communications
                 // Join blocks until the thread leaves its loop, which can include finishing any
                 // handler it is running, such as the one-second sleeps.
                 notificationThread.Join();
+                alnerex_stream.ALNEREX_CloseHandle(eventHandle);
+                alnerex_stream.ALNEREX_CloseHandle();
             }
             EthernetDataLog.LogData("Deinitializing Wired Ethernet Connection", EthernetDataLogModule, EthernetDataLogLevel);
             deinit_socket();
