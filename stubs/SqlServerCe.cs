@@ -5,6 +5,8 @@
 // Only the members that 004_M3060Menus calls are here. It translates the SQL Server Compact
 // dialect that M3060Database writes:
 // - "int IDENTITY (1,1) ... PRIMARY KEY" becomes "INTEGER ... PRIMARY KEY AUTOINCREMENT";
+// - "ALTER TABLE t ALTER COLUMN c type" rewrites the column in the table's definition, and
+//   "ALTER TABLE t ADD COLUMN" is refused, as the engine takes only "ADD c type";
 // - nvarchar(n) columns refuse values longer than n, as the engine does;
 // - an index name is per table (SQLite's are global), so "DTIndex" on ErrorLog is ErrorLog$DTIndex;
 // - a string inserted into a datetime column is converted to a date and stored sortably, and
@@ -455,6 +457,8 @@ namespace System.Data.SqlServerCe
         private static readonly Regex CharWidth = new Regex(@"(?<col>" + Name + @")\s+(?<type>n?(?:var)?char\s*\(\s*(?<n>\d+)\s*\))", RegexOptions.IgnoreCase);
         private static readonly Regex CreateIndex = new Regex(@"^\s*CREATE\s+(?<u>UNIQUE\s+)?INDEX\s+(?<i>" + Name + @")\s+ON\s+(?<t>" + Name + ")", RegexOptions.IgnoreCase);
         private static readonly Regex Insert = new Regex(@"^\s*INSERT\s+INTO\s+(?<t>" + Name + @")\s*\((?<c>[^)]*)\)\s*VALUES\s*\((?<v>.*)\)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex AlterColumn = new Regex(@"^\s*ALTER\s+TABLE\s+(?<t>" + Name + @")\s+ALTER\s+COLUMN\s+(?<c>" + Name + @")\s+(?<def>.*?)\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        private static readonly Regex AddColumn = new Regex(@"^\s*ALTER\s+TABLE\s+" + Name + @"\s+ADD\s+COLUMN\s", RegexOptions.IgnoreCase);
         internal static readonly Regex SelectFrom = new Regex(@"^\s*SELECT\s+(?<list>.*?)\s+FROM\s+(?<t>" + Name + @")(?<rest>.*)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
         internal static string DataSource(string connectionString)
@@ -499,12 +503,21 @@ namespace System.Data.SqlServerCe
         internal static string Translate(SqliteConnection connection, string sql)
         {
             string head = sql.TrimStart();
+            if (AddColumn.IsMatch(sql))
+            {
+                throw new SqlCeException("There was an error parsing the query. [ Token in error = COLUMN ]", 0);
+            }
+            Match m = AlterColumn.Match(sql);
+            if (m.Success)
+            {
+                return AlterColumnType(connection, Bare(m.Groups["t"].Value), Bare(m.Groups["c"].Value), m.Groups["def"].Value);
+            }
             if (head.StartsWith("CREATE TABLE", StringComparison.OrdinalIgnoreCase) || head.StartsWith("ALTER TABLE", StringComparison.OrdinalIgnoreCase))
             {
                 sql = Identity.Replace(sql, "${col} INTEGER${rest} AUTOINCREMENT");
                 return CharWidth.Replace(sql, "${col} ${type} CHECK (length(${col}) <= ${n})");
             }
-            Match m = CreateIndex.Match(sql);
+            m = CreateIndex.Match(sql);
             if (m.Success)
             {
                 return "CREATE " + m.Groups["u"].Value + "INDEX " + IndexKey(m.Groups["t"].Value, m.Groups["i"].Value) + " ON " + m.Groups["t"].Value + sql.Substring(m.Length);
@@ -515,6 +528,35 @@ namespace System.Data.SqlServerCe
                 return InsertDates(connection, sql, m);
             }
             return sql;
+        }
+
+        /// <summary>
+        /// SQLite cannot change a column's type, so the column's definition is rewritten in the
+        /// table's stored CREATE TABLE statement (the rows are kept as they are).
+        /// </summary>
+        private static string AlterColumnType(SqliteConnection connection, string table, string column, string definition)
+        {
+            string create;
+            int version;
+            using (SqliteCommand cmd = connection.CreateCommand())
+            {
+                cmd.CommandText = "SELECT sql FROM sqlite_master WHERE type = 'table' AND name = @table";
+                cmd.Parameters.Add(new SqliteParameter("@table", table));
+                create = Convert.ToString(cmd.ExecuteScalar());
+                cmd.CommandText = "PRAGMA schema_version";
+                version = Convert.ToInt32(cmd.ExecuteScalar());
+            }
+            int open = create.IndexOf('('), close = create.LastIndexOf(')');
+            List<string> columns = open < 0 ? new List<string>() : SplitValues(create.Substring(open + 1, close - open - 1));
+            int i = columns.FindIndex(c => Bare(c.Trim().Split(' ')[0]).Equals(column, StringComparison.OrdinalIgnoreCase));
+            if (i < 0)
+            {
+                throw new SqlCeException("The column name is not valid. [ Data type (if known) = , Node name (if any) = , Column name = " + column + " ]", 0);
+            }
+            columns[i] = " " + CharWidth.Replace(column + " " + definition, "${col} ${type} CHECK (length(${col}) <= ${n})");
+            create = create.Substring(0, open + 1) + string.Join(",", columns.ToArray()) + create.Substring(close);
+            return "PRAGMA writable_schema = ON; UPDATE sqlite_master SET sql = " + Literal(create) + " WHERE type = 'table' AND name = " + Literal(table) +
+                "; PRAGMA schema_version = " + (version + 1) + "; PRAGMA writable_schema = OFF;";
         }
 
         /// <summary>

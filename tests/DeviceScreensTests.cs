@@ -135,6 +135,15 @@ namespace M3060.Tests
             Assert.Equal("FAIL", Text(span, "lblWeight"));
             Key(span, Keys.Escape);
             Assert.Equal(DialogResult.Abort, span.DialogResult);
+
+            // A zero fails on a moving load too, and Enter does not accept it.
+            zero = Calibration(frmCalibration.ACTION.ZERO, clsMenu.MENU_ACCESS_LEVEL.NONE);
+            Key(zero, Keys.Enter);
+            Until(() => Text(zero, "lblPrompt") == "Too Much Motion on the Scale.", "the zero's fault");
+            Key(zero, Keys.Enter);
+            Assert.NotEqual(DialogResult.OK, zero.DialogResult);
+            Key(zero, Keys.Escape);
+            Assert.Equal(DialogResult.Abort, zero.DialogResult);
         }
 
         [Fact]

@@ -561,5 +561,59 @@ namespace M3060.Tests
             Assert.Equal(1, log.Rows.Count);
             Assert.Equal("ZERO CALIBRATION", log.Rows[0][1]);
         }
+
+        [Fact]
+        public void DatabaseKeepsTheNewestMaintenanceRowsAndUpgradesAnOlderFile()
+        {
+            Form1 menu = Open();
+            for (int i = 0; i <= M3060Database.MAX_MAINTENANCE_RECORDS; i++)
+            {
+                M3060Database.AddMaintenanceRecord("Calibration", "CALIBRATION " + i);
+            }
+            menu.Close();
+            DataTable log = Query("SELECT Info FROM Maintenance");
+            Assert.Equal(M3060Database.MAX_MAINTENANCE_RECORDS, log.Rows.Count);
+            Assert.Contains(log.Rows.Cast<DataRow>(), r => (string)r[0] == "CALIBRATION " + M3060Database.MAX_MAINTENANCE_RECORDS);
+            Assert.DoesNotContain(log.Rows.Cast<DataRow>(), r => (string)r[0] == "CALIBRATION 0");
+
+            // A file of the older layout: no ActualPieces column, narrower text columns.
+            string path = "\\ALNEREX_DRV1\\" + M3060Database.DATABASE_NAME;
+            File.Delete("/ALNEREX_DRV1/" + M3060Database.DATABASE_NAME);
+            new SqlCeEngine("Data Source=" + path).CreateDatabase();
+            string[] columns = { "ProNumber", "ScaleID", "CarriageID", "SiteID", "ForkLiftID", "EmployeeID", "Length", "Width", "Height",
+                "User1", "User2", "User3", "User4", "User5", "User6", "TareDescription", "UnitOfMeasure" };
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source=" + path))
+            {
+                connection.Open();
+                foreach (string sql in new[] {
+                    "CREATE TABLE Transactions (ID int IDENTITY (1,1) NOT NULL CONSTRAINT PK_Transactions PRIMARY KEY, " + string.Join(", ", columns.Select(c => c + " nvarchar (20)")) + ")",
+                    "CREATE TABLE Accumulator (RecordID int IDENTITY (1,1) NOT NULL CONSTRAINT PK_Accumulator PRIMARY KEY, ProNumber nvarchar (20))",
+                    "CREATE TABLE AuditTrail (RecordID int IDENTITY (1,1) NOT NULL CONSTRAINT PK_AuditTrail PRIMARY KEY, ParameterID nvarchar (40), DateAndTime datetime, OldValue nvarchar (20), NewValue nvarchar (20))",
+                    "INSERT INTO Transactions (User2) VALUES ('12')" })
+                {
+                    new SqlCeCommand(sql, connection).ExecuteNonQuery();
+                }
+            }
+            // A failed step shows a message box; it is closed so that the checks below report it.
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer();
+            closer.Interval = 500;
+            closer.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToList())
+                {
+                    box.Close();
+                }
+            };
+            closer.Start();
+            M3060Database.UpgradeDB(path);
+            closer.Dispose();
+            bool wide = M3060Database.AddAuditTrailRecord(DateTime.Now, "Upgrade", new string('o', 32), new string('n', 32));
+            M3060Database.CloseDB();
+
+            Assert.Equal("12", Query("SELECT ActualPieces FROM Transactions").Rows[0][0]);
+            Assert.Equal(1.0, Query("SELECT DatabaseVersion FROM DatabaseVersion").Rows[0][0]);
+            Assert.Equal(1, Query("SELECT * FROM AuditTrail WHERE ParameterID = 'DATABASE UPGRADED'").Rows.Count);
+            Assert.True(wide);
+        }
     }
 }

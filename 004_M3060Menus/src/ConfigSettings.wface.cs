@@ -813,7 +813,10 @@ namespace M3060_Menus
                                         M3060Database.AddErrorLogRecord(
                                         (int)(EVENT_CODE.ENUM_ITEM_NOT_FOUND), M3060Database.ERROR_SEVERITY.ERROR, "Enumerated item not found (" + subfield_info.Name + "." + value + ")");
                                     }
-                                    subfield_info.SetValue(sub, conversion);
+                                    else
+                                    {
+                                        subfield_info.SetValue(sub, conversion);
+                                    }
                                 }
                                 else
                                 {

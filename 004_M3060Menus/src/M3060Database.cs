@@ -82,7 +82,7 @@ namespace M3060_Menus
         }
         /// <summary>
         /// Shared by all callers. OpenDB, CreateDB and UpgradeDB replace it without closing any
-        /// earlier instance.
+        /// earlier instance, except that OpenDB closes the one UpgradeDB opened.
         /// </summary>
         public static SqlCeConnection m_DatabaseConnection;
         /// <summary>
@@ -256,7 +256,7 @@ namespace M3060_Menus
 
                 // ActualPieces is only created by CreateDB in new files. Older files get it here,
                 // and the UPDATE that follows seeds it from User2, so it must stay after this ADD.
-                cmd.CommandText = "ALTER TABLE Transactions ADD COLUMN ActualPieces " + "nvarchar (" + DATABASE_STRING_LENGTH.ToString() + ");";
+                cmd.CommandText = "ALTER TABLE Transactions ADD ActualPieces " + "nvarchar (" + DATABASE_STRING_LENGTH.ToString() + ");";
                 cmd.ExecuteNonQuery();
 
                 cmd.CommandText = "UPDATE Transactions SET ActualPieces = User2;";
@@ -472,6 +472,12 @@ namespace M3060_Menus
                     if (ver == SSCEVersion.v3_1)
                     {
                         UpgradeDB(database_path);
+                        // UpgradeDB leaves its own connection open; it is closed before the file is
+                        // opened again below.
+                        if (m_DatabaseConnection != null)
+                        {
+                            m_DatabaseConnection.Close();
+                        }
                     }
                     // The path is quoted here, unlike in CreateDB and UpgradeDB.
                     m_DatabaseConnection = new SqlCeConnection("Data Source='" + database_path + "'");
@@ -793,7 +799,7 @@ namespace M3060_Menus
                     message = message.Substring(0, DATABASE_ERROR_MSG_LENGTH);
                 }
                 DateTime timestamp = DateTime.Now;
-                timestamp.AddMilliseconds((Environment.TickCount % MAX_MAINTENANCE_RECORDS));
+                timestamp = timestamp.AddMilliseconds((Environment.TickCount % MAX_MAINTENANCE_RECORDS));
                 using (SqlCeCommand cmd = m_DatabaseConnection.CreateCommand())
                 {
                     cmd.CommandType = CommandType.Text;
@@ -838,7 +844,7 @@ namespace M3060_Menus
                 }
 
                 DateTime timestamp = DateTime.Now;
-                timestamp.AddMilliseconds((Environment.TickCount % MAX_MAINTENANCE_RECORDS));
+                timestamp = timestamp.AddMilliseconds((Environment.TickCount % MAX_MAINTENANCE_RECORDS));
                 using (SqlCeCommand cmd = m_DatabaseConnection.CreateCommand())
                 {
                     cmd.CommandType = CommandType.Text;
@@ -850,12 +856,11 @@ namespace M3060_Menus
                     cmd.Dispose();
                 }
 
-                // The prune walks PK_Maintenance in ascending RecordID order and deletes rows at
-                // and beyond position MAX_MAINTENANCE_RECORDS.
-                using (SqlCeCommand cmd = new SqlCeCommand("Maintenance", m_DatabaseConnection))
+                // The prune walks RecordID in descending order, newest first, and deletes rows at
+                // and beyond position MAX_MAINTENANCE_RECORDS, so the oldest rows go.
+                using (SqlCeCommand cmd = new SqlCeCommand("SELECT RecordID FROM Maintenance ORDER BY RecordID DESC", m_DatabaseConnection))
                 {
-                    cmd.CommandType = CommandType.TableDirect;
-                    cmd.IndexName = "PK_Maintenance";
+                    cmd.CommandType = CommandType.Text;
                     using (SqlCeResultSet resultSet = cmd.ExecuteResultSet(ResultSetOptions.Scrollable | ResultSetOptions.Updatable))
                     {
                         bool bEnd = false;
@@ -894,7 +899,7 @@ namespace M3060_Menus
             try
             {
                 DateTime timestamp = DateTime.Now;
-                timestamp.AddMilliseconds((Environment.TickCount % MAX_MAINTENANCE_RECORDS));
+                timestamp = timestamp.AddMilliseconds((Environment.TickCount % MAX_MAINTENANCE_RECORDS));
                 using (SqlCeCommand cmd = m_DatabaseConnection.CreateCommand())
                 {
                     cmd.CommandType = CommandType.Text;

@@ -229,6 +229,7 @@ namespace M3060_Menus
             /// 1) AFFECTED_PARAMETERS
             /// 2) AFFECTED_MENUS
             XmlDocument xmlDoc;
+            XmlTextReader reader = null;
             M3060.Controls.MsgBox msg_box;
 
             try
@@ -240,7 +241,7 @@ namespace M3060_Menus
                 string exe = Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName;
                 string path = Path.GetDirectoryName(exe);
                 
-                XmlTextReader reader = new XmlTextReader(path + MENU_DEPEND_XML);
+                reader = new XmlTextReader(path + MENU_DEPEND_XML);
                 // Without this, white space between elements would become child nodes, and any
                 // inside a DEPENDENCY would be logged as invalid child node names.
                 reader.WhitespaceHandling = WhitespaceHandling.None;
@@ -294,6 +295,10 @@ namespace M3060_Menus
                 M3060Database.AddErrorLogRecord((int)M3060Database.ERROR_CODES.CLOG_MENU_DEPEND_CONSTRUCTOR,
                     M3060Database.ERROR_SEVERITY.ERROR,
                     "LoadMenuDependencies - " + ex.ToString());
+                if (reader != null)
+                {
+                    reader.Close();
+                }
 
                 msg_box = new M3060.Controls.MsgBox();
                 msg_box.Init("Invalid file",

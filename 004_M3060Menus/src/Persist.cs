@@ -735,7 +735,7 @@ namespace M3060_Menus
 			IntPtr hEvent;
 			
 			// Setting this event asks the driver to write its calibration file. The driver does
-			// that work itself, so nothing here waits for the write to finish.
+			// that work itself, so nothing here waits for the write to finish; SaveCalFile does.
 			hEvent = driver_inf.ALNEREX_CreateEvent("STORE_CALIB_EVENT");
 			driver_inf.ALNEREX_SetEvent(hEvent);
 			driver_inf.ALNEREX_CloseHandle(hEvent);
@@ -796,7 +796,14 @@ namespace M3060_Menus
 			try
 			{
 				RecallCalib(my_scale);
+				DateTime written = System.IO.File.GetLastWriteTime(SAVECAL_FILENAME);
 				storeCalibration();
+				// The driver writes the file on its own, so the file is read only once it has been
+				// written again (or after 12 s, the time a calibration is given).
+				for (int i = 0; (i < 120) && (System.IO.File.GetLastWriteTime(SAVECAL_FILENAME) == written); i++)
+				{
+					System.Threading.Thread.Sleep(100);
+				}
 				lock (FlashFileLockObject)
 				{
 					Flag = FileIO.ReadInt32File(SAVECAL_FILENAME, 0);

@@ -247,6 +247,7 @@ namespace M3060_Menus
                 m_ErrorType = (ErrorType)dataVal;
 
             }
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
 
             // A timeout or error code lands in FAILING, success in FINISHING. The display handler
             // then shows the matching prompt on its next update.
@@ -272,6 +273,7 @@ namespace M3060_Menus
                 m_ErrorType = (ErrorType)dataVal;
 
             }
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
 
             // Set from the calibration thread. The display update handler reads this state on its
             // next update.
