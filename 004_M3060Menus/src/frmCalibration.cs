@@ -18,7 +18,7 @@ namespace M3060_Menus
         
         /// <summary>
         /// Span progress: PRE_SPAN until Enter, SPANNING while the driver works, FINISHING once it
-        /// reports, then FINISHED to close.
+        /// reports success (FAILING on a timeout or fault), then FINISHED to close.
         /// </summary>
         private enum SpanStates
         {
