@@ -18,7 +18,7 @@ namespace M3060_Menus
         
         /// <summary>
         /// Span progress: PRE_SPAN until Enter, SPANNING while the driver works, FINISHING once it
-        /// reports, then FINISHED to close.
+        /// reports success (FAILING on a timeout or fault), then FINISHED to close.
         /// </summary>
         private enum SpanStates
         {
@@ -247,6 +247,7 @@ namespace M3060_Menus
                 m_ErrorType = (ErrorType)dataVal;
 
             }
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
 
             // A timeout or error code lands in FAILING, success in FINISHING. The display handler
             // then shows the matching prompt on its next update.
@@ -272,6 +273,7 @@ namespace M3060_Menus
                 m_ErrorType = (ErrorType)dataVal;
 
             }
+            awtx_driver.ALNEREX_CloseHandle(eventHandle);
 
             // Set from the calibration thread. The display update handler reads this state on its
             // next update.
