@@ -294,8 +294,11 @@ namespace M3060_Update_Application
 
         private void HandleDown()
         {
-            lstUpdateFiles.SelectedIndex++;
-            if (lstUpdateFiles.SelectedIndex >= lstUpdateFiles.Items.Count)
+            if (lstUpdateFiles.SelectedIndex + 1 < lstUpdateFiles.Items.Count)
+            {
+                lstUpdateFiles.SelectedIndex++;
+            }
+            else
             {
                 lstUpdateFiles.SelectedIndex = 0;
                 tmrUpdate.Enabled = true;

@@ -133,10 +133,13 @@ namespace Startup_Application
 
     private void HandleDown()
     {
-      // Stepping past the end wraps to the first item; the timer then refreshes the scroll arrows
-      // after the list settles.
-      lstUpdateFiles.SelectedIndex++;
-      if (lstUpdateFiles.SelectedIndex >= lstUpdateFiles.Items.Count)
+      // Stepping past the end wraps to the first item, without setting an index past the last
+      // one; the timer then refreshes the scroll arrows after the list settles.
+      if (lstUpdateFiles.SelectedIndex + 1 < lstUpdateFiles.Items.Count)
+      {
+        lstUpdateFiles.SelectedIndex++;
+      }
+      else
       {
         lstUpdateFiles.SelectedIndex = 0;
         tmrUpdate.Enabled = true;
