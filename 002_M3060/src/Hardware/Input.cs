@@ -63,15 +63,9 @@ namespace M3060.Hardware
 
 		/// <summary>
 		/// The background thread holds a reference to this object, so the finalizer only runs once
-		/// that thread is gone; while the thread runs, polling stops only through Dispose.
+		/// that thread is gone; while the thread runs, polling does not stop.
 		/// </summary>
 		~Input()
-		{
-			InputMonitorTerminate=true;
-		}
-
-		// Does what the destructor does, when the owner is done with the input
-		public void Dispose()
 		{
 			InputMonitorTerminate=true;
 		}
