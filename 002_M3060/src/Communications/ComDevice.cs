@@ -444,7 +444,6 @@ namespace M3060.Communications
 					// Reads the whole ring into a buffer of the ring's capacity, so input_cnt can
 					// never exceed it.
 					byte[] dataBuffer = new byte[PRINT_INPUT_BUFFER_SIZE];
-					System.Text.UTF8Encoding utf8enc = new System.Text.UTF8Encoding();
 					string dataString;
 					// If data exists in the input buffer...
 					if (input_cnt > 0)
@@ -477,9 +476,9 @@ namespace M3060.Communications
 						// Success flag insures no corrupted data was returned.
 						ret = true;
 					}// Data was in the input buffer 
-					// Decoded as UTF-8, as Send(string) encodes. When the ring is empty this returns
-					// an empty string.
-					dataString = utf8enc.GetString(dataBuffer, 0, numByteCount);
+					// Each byte becomes the character of the same value (ISO-8859-1), so no byte is
+					// lost or replaced. When the ring is empty this returns an empty string.
+					dataString = System.Text.Encoding.GetEncoding("iso-8859-1").GetString(dataBuffer, 0, numByteCount);
 					buffer = dataString;
 				} // lock(input_object)
 			}// if(connected)

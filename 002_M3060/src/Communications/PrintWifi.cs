@@ -400,9 +400,9 @@ namespace M3060.Communications
                     //Rebind Adapter to Protocols
                     if (adapter_present)
                     {
-                        // Retries once a second while the card is still listed; once it has gone,
-                        // the notification thread rebinds on the card's next bind notification.
-                        while (!rebind_success && adapter_present)
+                        // One try, so Init returns; after a failure the notification thread
+                        // rebinds on the card's next bind notification.
+                        if (!rebind_success)
                         {
                             try
                             {
@@ -413,9 +413,6 @@ namespace M3060.Communications
                             catch
                             {
                                 WifiDataLog.LogData("Error Occurred while Rebinding Adapter", WifiDataLogModule, WifiDataLogLevel);
-                                System.Threading.Thread.Sleep(1000);
-                                adapter_present = false;
-                                getAdapterInfo();
                             }
                         }
                     }

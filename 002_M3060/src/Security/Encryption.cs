@@ -41,21 +41,33 @@ namespace M3060.Security
             int count = 0;
             int offset = 0;
 
-            // read block by block until the crypto stream is exhausted
-            do
+            try
             {
-                count = cryptoStream.Read(encryptedBytes, 0, desProvider.BlockSize);
-                if (count != 0)
+                // read block by block until the crypto stream is exhausted
+                do
                 {
-                    encryptedStream.Write(encryptedBytes, 0, count);
-                    offset += count;
+                    count = cryptoStream.Read(encryptedBytes, 0, desProvider.BlockSize);
+                    if (count != 0)
+                    {
+                        encryptedStream.Write(encryptedBytes, 0, count);
+                        offset += count;
+                    }
+                } while (count > 0);
+            }
+            finally
+            {
+                // release the stream, transform and provider, also when a read throws
+                // (Close then throws again, for the same bad block)
+                try
+                {
+                    cryptoStream.Close();
                 }
-            } while (count > 0);
-
-            // release the stream, transform and provider
-            cryptoStream.Close();
-            desTransform.Dispose();
-            desProvider.Clear();
+                finally
+                {
+                    desTransform.Dispose();
+                    desProvider.Clear();
+                }
+            }
 
             // ... and return a Base 64 encoded string to the caller
             return Convert.ToBase64String(encryptedStream.ToArray(), 0, offset);
@@ -86,21 +98,33 @@ namespace M3060.Security
             int count = 0;
             int offset = 0;
 
-            // read block by block until the crypto stream is exhausted
-            do
+            try
             {
-                count = cryptoStream.Read(decryptedBytes, 0, desProvider.BlockSize);
-                if (count != 0)
+                // read block by block until the crypto stream is exhausted
+                do
                 {
-                    decryptedStream.Write(decryptedBytes, 0, count);
-                    offset += count;
+                    count = cryptoStream.Read(decryptedBytes, 0, desProvider.BlockSize);
+                    if (count != 0)
+                    {
+                        decryptedStream.Write(decryptedBytes, 0, count);
+                        offset += count;
+                    }
+                } while (count > 0);
+            }
+            finally
+            {
+                // release the stream, transform and provider, also when a read throws
+                // (Close then throws again, for the same bad block)
+                try
+                {
+                    cryptoStream.Close();
                 }
-            } while (count > 0);
-
-            // release the stream, transform and provider
-            cryptoStream.Close();
-            desTransform.Dispose();
-            desProvider.Clear();
+                finally
+                {
+                    desTransform.Dispose();
+                    desProvider.Clear();
+                }
+            }
 
             // convert the decrypted bytes to a string and return it
             return Encoding.UTF8.GetString(decryptedStream.ToArray(), 0, offset);
