@@ -301,24 +301,24 @@ namespace M3060_Update_Application
                 if ((FileBuffer[0] == 0x0D) && (FileBuffer[1] == 0x0A) && (FileBuffer[2] == 0x5B))
                 {
                     // Check for valid data
-                    int Hi = 2;
-                    int Hj = 2;
-                    int Hk = 2;
+                    int HeaderStart = 2;
+                    int HeaderEnd = 2;
+                    int EndHeader = 2;
                     int FileType;
                     string FileName;
                     long FileSize;
                     try
                     {
-                        while (Hj == 2)
+                        while (HeaderEnd == 2)
                         {
                             // Look for header end
-                            if (FileBuffer[Hk] == 0x5D)
+                            if (FileBuffer[EndHeader] == 0x5D)
                             {
-                                Hj = Hk;
+                                HeaderEnd = EndHeader;
                             }
-                            Hk++;
+                            EndHeader++;
                         }
-                        string HeaderString = System.Text.Encoding.ASCII.GetString(FileBuffer, Hi, Hj - Hi + 1);
+                        string HeaderString = System.Text.Encoding.ASCII.GetString(FileBuffer, HeaderStart, HeaderEnd - HeaderStart + 1);
 
                         // parse the header
 
@@ -405,7 +405,7 @@ namespace M3060_Update_Application
                             // Seek file to valid position
                             try
                             {
-                                NewFile.Position = SeekPosition + Hj + 3;
+                                NewFile.Position = SeekPosition + HeaderEnd + 3;
                             }
                             catch
                             {
@@ -509,7 +509,7 @@ namespace M3060_Update_Application
                     }
              
                     // Seek file to valid position
-                    SeekPosition = SeekPosition + Hj + 3 + FileSize;
+                    SeekPosition = SeekPosition + HeaderEnd + 3 + FileSize;
                     FileProgress = SeekPosition;
                     if (SeekPosition >= FileLength)
                     {
@@ -555,8 +555,7 @@ namespace M3060_Update_Application
         }
         private static void CreateDirectoryPaths(string DestinationPath)
         {
-            string FullString = DestinationPath;
-            string[] DirPaths= FullString.Split('\\', '/');
+            string[] DirPaths= DestinationPath.Split('\\', '/');
             string BuildString = "";
 
             if (DirPaths.Length > 1)
