@@ -473,13 +473,13 @@ namespace M3060_Update_Application
         {
             if (!USB_CF_Update.UpdateComplete)
             {
-                int x = USB_CF_Update.GetUpdateProgress();
+                int progress = USB_CF_Update.GetUpdateProgress();
 
                 // Values above Maximum are clamped, because assigning a ProgressBar a value
                 // outside its range throws.
-                if (x <= pbUpdateProgress.Maximum)
+                if (progress <= pbUpdateProgress.Maximum)
                 {
-                    pbUpdateProgress.Value = x;
+                    pbUpdateProgress.Value = progress;
                 }
                 else
                 {
@@ -498,10 +498,10 @@ namespace M3060_Update_Application
                 // Bits 2 and 3 (values 4 and 8) of ErrorCode count as warnings only. ErrorCode 12
                 // shows the bootloader warning, while 13 has bit 0 set and shows the read/write
                 // error.
-                int Warning_Bits = (1 << 2) | (1 << 3);
+                int Warning_Bits = USB_CF_Update.ERROR_CODE_LOLO_UPDATE_INCOMPLETE | USB_CF_Update.ERROR_CODE_SCRIPT_UPDATE_INCOMPLETE;
 
                 
-                if (USB_CF_Update.UpdateResults.ErrorCode == 0)
+                if (USB_CF_Update.UpdateResults.ErrorCode == USB_CF_Update.ERROR_CODE_NO_ERROR)
                 {
                     lblUpdateStatus.Text = "Update Completed Successfully";
                     pbUpdateProgress.Value = pbUpdateProgress.Maximum;
