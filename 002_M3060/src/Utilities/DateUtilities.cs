@@ -13,17 +13,17 @@ namespace M3060.Utilities
             curDate /= 100;
             int h = (int)(curDate % 100);
             curDate /= 100;
-            int d = (int)(curDate % 100) + 2000;
+            int year = (int)(curDate % 100) + 2000;
             curDate /= 100;
-            int y;
-            int m = (int)(curDate % 100);
+            int month;
+            int day = (int)(curDate % 100);
             curDate /= 100;
-            y = (int)(curDate);
+            month = (int)(curDate);
 
             DateTime dt;
             // Any field out of range for DateTime makes the constructor throw, and the result is
             // then the default DateTime.
-            try { dt = new DateTime(d, y, m, h, mn, 0); }
+            try { dt = new DateTime(year, month, day, h, mn, 0); }
             catch { dt = new DateTime(); }
             return dt;
         }
