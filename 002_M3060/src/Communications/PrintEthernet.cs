@@ -56,9 +56,9 @@ namespace M3060.Communications
             {
                 if (adapter != null)
                 {
-                    return (string)adapter.CurrentIpAddress;
+                    return adapter.CurrentIpAddress;
                 }
-                else return ((string)"");
+                else return "";
             }
         }
         public string CurrentSubnetMask
@@ -67,9 +67,9 @@ namespace M3060.Communications
             {
                 if (adapter != null)
                 {
-                    return (string)adapter.CurrentSubnetMask;
+                    return adapter.CurrentSubnetMask;
                 }
-                else return ((string)"");
+                else return "";
             }
         }
         public string CurrentGateway
@@ -78,9 +78,9 @@ namespace M3060.Communications
             {
                 if (adapter != null)
                 {
-                    return (string)adapter.Gateway;
+                    return adapter.Gateway;
                 }
-                else return ((string)"");
+                else return "";
             }
         }
         public string CurrentDHCPSetting
@@ -89,9 +89,9 @@ namespace M3060.Communications
             {
                 if (adapter != null)
                 {
-                    return (string)(adapter.DhcpEnabled.ToString());
+                    return adapter.DhcpEnabled.ToString();
                 }
-                else return ((string)"");
+                else return "";
             }
         }
         public string AdapterMACAddress
@@ -102,9 +102,9 @@ namespace M3060.Communications
                 {
                     // Only the first 6 bytes are formatted, giving text such as
                     // "00-11-22-33-44-55".
-                    return (string)BitConverter.ToString(adapter.MacAddress, 0, 6);
+                    return BitConverter.ToString(adapter.MacAddress, 0, 6);
                 }
-                else return ((string)"");
+                else return "";
             }
         }
         #endregion

@@ -18,7 +18,7 @@ namespace M3060.Utilities
 		/// </summary>
 		public static bool AddByteToBuffer(ref byte[] buffer, Byte data, int offset)
 		{
-			buffer[offset] = (byte) data;
+			buffer[offset] = data;
 			return (true);
 		}
 
@@ -127,7 +127,7 @@ namespace M3060.Utilities
 
 		public static byte GetByteFromBuffer(byte[] buffer, int offset)
 		{
-			return ((byte)(buffer[offset]));
+			return (buffer[offset]);
 		}
 
 		/// <summary>
