@@ -444,7 +444,6 @@ namespace M3060.Communications
 					// Reads the whole ring into a buffer of the ring's capacity, so input_cnt can
 					// never exceed it.
 					byte[] dataBuffer = new byte[PRINT_INPUT_BUFFER_SIZE];
-					string dataString;
 					// If data exists in the input buffer...
 					if (input_cnt > 0)
 					{
@@ -478,8 +477,7 @@ namespace M3060.Communications
 					}// Data was in the input buffer 
 					// Each byte becomes the character of the same value (ISO-8859-1), so no byte is
 					// lost or replaced. When the ring is empty this returns an empty string.
-					dataString = System.Text.Encoding.GetEncoding("iso-8859-1").GetString(dataBuffer, 0, numByteCount);
-					buffer = dataString;
+					buffer = System.Text.Encoding.GetEncoding("iso-8859-1").GetString(dataBuffer, 0, numByteCount);
 				} // lock(input_object)
 			}// if(connected)
 			else

@@ -257,7 +257,7 @@ namespace M3060.Communications
       {
         //destroy the threads
         run_thread = false;
-        ((EventWaitHandle)sendEventHandle).Set();
+        sendEventHandle.Set();
         // Set the event before joining, or the sender stays blocked in WaitOne and Join never
         // returns.
         if (send_output_thread != null)
@@ -382,7 +382,7 @@ namespace M3060.Communications
     private void signalOutput(System.Object sender, EventArgs e)
     {
       //notify thread that failed write buffer is ready to send out
-      ((EventWaitHandle)sendEventHandle).Set();
+      sendEventHandle.Set();
     }
 
     /// <summary>
@@ -399,7 +399,7 @@ namespace M3060.Communications
       while (run_thread)
       {
         //wait for the signal to send stuff out
-        ((EventWaitHandle)sendEventHandle).WaitOne();
+        sendEventHandle.WaitOne();
 
         // output_object guards output_buffer, output_read and output_cnt, which producers outside
         // this method also change.
