@@ -2,7 +2,7 @@ namespace M3060.Communications
 {
     /// <summary>
     /// Notification codes of the CFR1: network notification driver (first word of IOCTL 2's
-    /// reply). The connect, bind and unbind codes are those PrintWifi tests as numbers; the
+    /// reply). The connect, bind and unbind codes are those PrintWifi tests; the
     /// other three are the NDIS error statuses.
     /// </summary>
     public enum NDIS_STATUS : uint

@@ -438,7 +438,7 @@ namespace M3060.Communications
             uint callback_type;
             string adapterName;
             uint num_notifies;
-            uint jk;
+            uint notify_count;
             int init_connect = 1;
             uint event_return;
             int unlink_counter = 0;
@@ -464,7 +464,7 @@ namespace M3060.Communications
 			    
                     // The count is read once; each later call takes the next queued notification,
                     // with the type in the first word and the adapter name as UTF-16 from byte 4.
-                    for (num_notifies = wrArray.ulongArray[0], jk = 0; jk < num_notifies; jk++)
+                    for (num_notifies = wrArray.ulongArray[0], notify_count = 0; notify_count < num_notifies; notify_count++)
                     {
                         alnerex_stream.ALNEREX_DeviceIoControl(IOCTL_LAST_NOTIFICATION, null, 1, wrArray.byteArray, 0);
                         callback_type = wrArray.ulongArray[0];
@@ -475,8 +475,8 @@ namespace M3060.Communications
 
                         switch (callback_type)
                         {
-                            case 1: //NDIS_STATUS_MEDIA_CONNECT
-                            case 2: //NDIS_STATUS_MEDIA_DISCONNECT
+                            case (uint)NDIS_STATUS.NDIS_STATUS_MEDIA_CONNECT:
+                            case (uint)NDIS_STATUS.NDIS_STATUS_MEDIA_DISCONNECT:
                             case 3: //NDIS_STATUS_MEDIA_SPECIFIC_INDICATION 
                                 continue;
                             case 4: //NDIS_STATUS_ADAPTER_ADDED 
@@ -496,7 +496,7 @@ namespace M3060.Communications
                                     connectaccess(ref wrArray.byteArray, decrypt_key, decrypt_phrase);
 
                                 break;
-                            case 16://NDIS_STATUS_BINDING
+                            case (uint)NDIS_STATUS.NDIS_STATUS_BIND_COMPLETE:
                                 WifiDataLog.LogData("Adapter: " + adapterName + " Binding Successful", WifiDataLogModule, WifiDataLogLevel);
                                 // On a bind before any rebind has worked, keep trying once a
                                 // second until it does or the thread is stopped; after that, each
@@ -543,7 +543,7 @@ namespace M3060.Communications
                                     }
                                 }
                                 break;
-                            case 32: //NDIS_STATUS_UNBINDING
+                            case (uint)NDIS_STATUS.NDIS_STATUS_UNBIND_COMPLETE:
                                 card_description = "";
                                 adapter_present = false;
                                 link_established = false;
@@ -675,7 +675,7 @@ namespace M3060.Communications
 
                 Utilities.ByteArrayAccess.AddInt32ToBuffer(ref writeArray, (int)m_config.Infrastructure, 0);
                 Utilities.ByteArrayAccess.AddInt32ToBuffer(ref writeArray, (int)m_config.Authentication, 4);
-                Utilities.ByteArrayAccess.AddUInt32ToBuffer(ref writeArray, (uint)((int)m_config.Privacy), 8);
+                Utilities.ByteArrayAccess.AddUInt32ToBuffer(ref writeArray, (uint)m_config.Privacy, 8);
                 Utilities.ByteArrayAccess.AddInt32ToBuffer(ref writeArray, (int)m_config.Encryption, 12);
                 // Keyindex is stored counting from 1 and sent counting from 0; a Keyindex of 0
                 // wraps to 0xFFFFFFFF.
@@ -704,15 +704,15 @@ namespace M3060.Communications
 
         bool socket_start()
         {
-            bool h_flag = false;
+            bool has_address = false;
 
             int timeout = 50;
 
-            while (!h_flag && run_threads && timeout > 0)
+            while (!has_address && run_threads && timeout > 0)
             {
                 if(adapter != null)
                     if (String.Compare(adapter.CurrentIpAddress, "0.0.0.0") != 0)
-                        h_flag = true;
+                        has_address = true;
 
                 timeout--;
                 System.Threading.Thread.Sleep(100);
