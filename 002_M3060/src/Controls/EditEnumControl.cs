@@ -278,16 +278,16 @@ namespace M3060.Controls
                 if (pb.Image != null)
                     pb.Image.Dispose();
             }
-            pbUp.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.uparrowa.jpg"));
-            pbUpClicked.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.uparrowb.jpg"));
-            pbDown.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.downarrowa.jpg"));
-            pbDownClicked.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.downarrowb.jpg"));
-            pbEsc.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.esca.jpg"));
-            pbEscClicked.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.escb.jpg"));
-            pbEnter.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.entera.jpg"));
-            pbEnterClicked.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.enterb.jpg"));
-            pbMoreDown.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.moredown.jpg"));
-            pbMoreUp.Image = (System.Drawing.Image)new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.moreup.jpg"));
+            pbUp.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.uparrowa.jpg"));
+            pbUpClicked.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.uparrowb.jpg"));
+            pbDown.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.downarrowa.jpg"));
+            pbDownClicked.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.downarrowb.jpg"));
+            pbEsc.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.esca.jpg"));
+            pbEscClicked.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.escb.jpg"));
+            pbEnter.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.entera.jpg"));
+            pbEnterClicked.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.enterb.jpg"));
+            pbMoreDown.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.moredown.jpg"));
+            pbMoreUp.Image = new Bitmap(_assembly.GetManifestResourceStream("M3060.Graphics.moreup.jpg"));
 
             if (this.m_EnumList != null)
             {

@@ -441,7 +441,7 @@ namespace M3060.Controls
 
         private void MsgBox_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
         {
-            switch ((Keys)e.KeyCode)
+            switch (e.KeyCode)
             {
                 case Keys.Escape:
                     // Escape returns keyEscape, the same result the timeout gives. For YesNo that
@@ -451,7 +451,7 @@ namespace M3060.Controls
 
                 default:
                     // Break down as char so we can compare and return results
-                    char keyValue = (char)(Keys)e.KeyCode;
+                    char keyValue = (char)e.KeyCode;
                     // Hotkeys of hidden buttons are '\0', so a hidden button's hotkey cannot
                     // match a real letter key.
                     if (keyValue == key1HotKey)
