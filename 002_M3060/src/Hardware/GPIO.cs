@@ -981,11 +981,11 @@ namespace M3060.Hardware
 
                     if (Result)
                     {
-                        WriteResult = di.ALNEREX_DeviceIoControl((UInt32)Address, Data, WriteSize, null, 0);
+                        WriteResult = di.ALNEREX_DeviceIoControl(Address, Data, WriteSize, null, 0);
                         // Reading back after the write catches values the register did not accept.
                         // A register whose readback differs from what was written will always fail
                         // verification.
-                        ReadResult = di.ALNEREX_DeviceIoControl((UInt32)Address, null, 0, ReadData, WriteSize);
+                        ReadResult = di.ALNEREX_DeviceIoControl(Address, null, 0, ReadData, WriteSize);
 
                         //Check and see if the Write Function call failed or the bytes read back don't match the bytes written
                         if ((WriteResult == -1)
@@ -1028,7 +1028,7 @@ namespace M3060.Hardware
                     OpenResult = di.ALNEREX_CreateFile("PAD1:");
                     if (OpenResult)
                     {
-                        ReadResult = di.ALNEREX_DeviceIoControl((UInt32)Address, null, 0, ReadData, ReadSize);
+                        ReadResult = di.ALNEREX_DeviceIoControl(Address, null, 0, ReadData, ReadSize);
                         
                         if (ReadResult == -1)
                         { 

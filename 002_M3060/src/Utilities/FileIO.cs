@@ -383,7 +383,6 @@ namespace M3060.Utilities
 		{
 			System.IO.StreamWriter fStringIOStream;
 
-			new System.Text.UnicodeEncoding();
 			try
 			{
 				fStringIOStream = System.IO.File.AppendText(path);
