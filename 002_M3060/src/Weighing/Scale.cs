@@ -117,11 +117,11 @@ namespace M3060.Weighing
         private bool OS_EventMonitorTerminate = false;
         
         /// <summary>
-        /// Shared instance used for named events and the wait. alnerex_driver1 is the monitor
+        /// Shared instance used for named events and the wait. alnerex_monitor_driver is the monitor
         /// thread's open handle to SCL1:.
         /// </summary>
         private M3060.Drivers.DriverInterface alnerex_driver = new M3060.Drivers.DriverInterface();
-        private M3060.Drivers.DriverInterface alnerex_driver1 = new M3060.Drivers.DriverInterface();
+        private M3060.Drivers.DriverInterface alnerex_monitor_driver = new M3060.Drivers.DriverInterface();
 
         #endregion
 
@@ -632,7 +632,7 @@ namespace M3060.Weighing
 
             // A second driver instance holds SCL1: open for the whole loop, so the data reads in
             // getEventData need no open or close per event.
-            alnerex_driver1.ALNEREX_CreateFile("SCL1:");
+            alnerex_monitor_driver.ALNEREX_CreateFile("SCL1:");
 
             // The flag is only re-checked after the wait returns. With the infinite timeout,
             // setting it takes effect on the next driver signal.
@@ -712,7 +712,7 @@ namespace M3060.Weighing
                     }
                 }
             }
-            alnerex_driver1.ALNEREX_CloseHandle();
+            alnerex_monitor_driver.ALNEREX_CloseHandle();
         }
 
         /// <summary>
@@ -725,7 +725,7 @@ namespace M3060.Weighing
 
             // The same buffer is reused for every request, so the fields are only valid until the
             // next call on this thread.
-            returnValue = alnerex_driver1.ALNEREX_DeviceIoControl(eventType, null, 0, eventIoArray.byteArray, 81);
+            returnValue = alnerex_monitor_driver.ALNEREX_DeviceIoControl(eventType, null, 0, eventIoArray.byteArray, 81);
             if(returnValue == -1)
             {
                 return false;
