@@ -1061,49 +1061,49 @@ namespace M3060_Menus
                 // reflection returns the same field order for each.
                 for (int i = 0, class_count = ofi.GetLength(0); i < class_count; i++)
                 {
-                    FieldInfo nFieldInfo = ofi[i];
-                    FieldInfo oFieldInfo = nfi[i];
+                    FieldInfo oFieldInfo = ofi[i];
+                    FieldInfo nFieldInfo = nfi[i];
 
-                    // nsub is taken from old_config and osub from new_config, so name1 holds the
-                    // old text and name2 the new. They are passed to the audit trail in that
-                    // order.
-                    object nsub = nFieldInfo.GetValue(old_config);
-                    object osub = oFieldInfo.GetValue(new_config);
+                    // osub is taken from old_config and nsub from new_config, so old_value holds
+                    // the old text and new_value the new. They are passed to the audit trail in
+                    // that order.
+                    object osub = oFieldInfo.GetValue(old_config);
+                    object nsub = nFieldInfo.GetValue(new_config);
                     childClass = false;
 
                     // A null settings object throws here. The catch then logs the error and stops
                     // logging the remaining changes.
-                    Type nt = nsub.GetType();
-                    FieldInfo[] nfi2 = nt.GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
-                    if (-1 == nfi2.GetUpperBound(0))
-                    {
-                        nt = nt.BaseType;
-                        nfi2 = nt.GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
-                        childClass = true;
-                    }
-
                     Type ot = osub.GetType();
                     FieldInfo[] ofi2 = ot.GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
                     if (-1 == ofi2.GetUpperBound(0))
                     {
                         ot = ot.BaseType;
                         ofi2 = ot.GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
+                        childClass = true;
                     }
 
-                    for (int j = 0, count = nfi2.GetLength(0); j < count; j++)
+                    Type nt = nsub.GetType();
+                    FieldInfo[] nfi2 = nt.GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
+                    if (-1 == nfi2.GetUpperBound(0))
                     {
-                        FieldInfo nsubfield_info = nfi2[j];
-                        string name1 = nsubfield_info.GetValue(nsub).ToString();
+                        nt = nt.BaseType;
+                        nfi2 = nt.GetFields(BindingFlags.NonPublic | BindingFlags.Instance);
+                    }
 
+                    for (int j = 0, count = ofi2.GetLength(0); j < count; j++)
+                    {
                         FieldInfo osubfield_info = ofi2[j];
-                        string name2 = osubfield_info.GetValue(osub).ToString();
+                        string old_value = osubfield_info.GetValue(osub).ToString();
 
-                        if (name1 != name2)
+                        FieldInfo nsubfield_info = nfi2[j];
+                        string new_value = nsubfield_info.GetValue(nsub).ToString();
+
+                        if (old_value != new_value)
                         {
-                            if ((string.Compare(osubfield_info.Name, "m_DisplaySeparator") == 0) ||  // If language-specific settings are changed
-                                (string.Compare(osubfield_info.Name, "m_TimeFormat") == 0) ||
-                                (string.Compare(osubfield_info.Name, "m_DateFormat") == 0) ||
-                                (string.Compare(osubfield_info.Name, "m_TimeZone") == 0))
+                            if ((string.Compare(nsubfield_info.Name, "m_DisplaySeparator") == 0) ||  // If language-specific settings are changed
+                                (string.Compare(nsubfield_info.Name, "m_TimeFormat") == 0) ||
+                                (string.Compare(nsubfield_info.Name, "m_DateFormat") == 0) ||
+                                (string.Compare(nsubfield_info.Name, "m_TimeZone") == 0))
                             {
                                 langChanged = true;
                             }
@@ -1111,22 +1111,22 @@ namespace M3060_Menus
                             // The tag is the public field name without "m_" and "Configuration"
                             // plus the field name without "m_". Example: "Scale.Division",
                             // "ComPort1.Baud".
-                            string tag_name = nFieldInfo.Name.Replace("m_", "").Replace("Configuration", "") + "." + osubfield_info.Name.Replace("m_", "");
+                            string tag_name = oFieldInfo.Name.Replace("m_", "").Replace("Configuration", "") + "." + nsubfield_info.Name.Replace("m_", "");
                             // When the fields come from a base type, the tag is prefixed with the
                             // declared type of the public field so the two settings stay distinct.
                             if (childClass)
                             {
                                 tag_name = tag_name.Replace("DisplayFields.", "");
-                                string mod_child_class = nFieldInfo.FieldType.Name.Replace("Configuration", "") + ".";
+                                string mod_child_class = oFieldInfo.FieldType.Name.Replace("Configuration", "") + ".";
                                 tag_name = mod_child_class + tag_name;
 
                             }
-                            if (osubfield_info.FieldType.IsEnum)
+                            if (nsubfield_info.FieldType.IsEnum)
                             {
-                                name1 = ConfigSettings.ProcessEnumName(name1);
-                                name2 = ConfigSettings.ProcessEnumName(name2);
+                                old_value = ConfigSettings.ProcessEnumName(old_value);
+                                new_value = ConfigSettings.ProcessEnumName(new_value);
                             }
-                            M3060Database.AddAuditTrailRecord(timestamp, tag_name, name1, name2);
+                            M3060Database.AddAuditTrailRecord(timestamp, tag_name, old_value, new_value);
                         }
                     }
                 }

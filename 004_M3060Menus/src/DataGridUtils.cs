@@ -44,21 +44,21 @@ namespace M3060_Menus
                 // get row height
                 int rowHeight = dg.GetCellBounds(0, 0).Height;
                 // start from the top of the first row
-                int X = zeroZeroCoordinates.Y;
+                int y = zeroZeroCoordinates.Y;
                 DataGrid.HitTestInfo hti;
-                // X steps down the y axis one row height per probe. For example, a start of 20
+                // y steps down the y axis one row height per probe. For example, a start of 20
                 // with a row height of 25 probes 20, 45, 70 and so on until a probe misses.
                 while (true)
                 {
                     // look for a row below the previous one
-                    hti = dg.HitTest(zeroZeroCoordinates.X, X);
+                    hti = dg.HitTest(zeroZeroCoordinates.X, y);
                     // A partly visible last row is still hit, so it counts as visible.
                     if (hti.Row == -1) // no row found
                         break;
                     else
                         lastVisibleRow = hti.Row;
                     // start looking after this row
-                    X += rowHeight;
+                    y += rowHeight;
                 }
             }
 

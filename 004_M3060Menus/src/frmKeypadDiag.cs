@@ -48,7 +48,7 @@ namespace M3060_Menus
         {
             // The order is significant: index 0 must be the down event, because the wait's return
             // value is compared against 0.
-            IntPtr[] numArray = new IntPtr[]
+            IntPtr[] waitHandles = new IntPtr[]
             {
 				powerKeyDownHandle,
 				powerKeyUpHandle
@@ -58,8 +58,8 @@ namespace M3060_Menus
                 // Blocks with no timeout until either event is signalled. A return of 0 means the
                 // first handle (key down) fired; any other return value, including a failure or a
                 // wake caused by closing the handles, is treated as key up.
-                uint num = this.awtx_driver.ALNEREX_WaitForMultipleObjects(numArray, false, 4294967295u);
-                if (num == 0u)
+                uint waitResult = this.awtx_driver.ALNEREX_WaitForMultipleObjects(waitHandles, false, 4294967295u);
+                if (waitResult == 0u)
                 {
                     // Written on the monitor thread and read on the UI thread by
                     // tmrPowerTimer_Tick; the timer polls this flag instead of touching controls
