@@ -661,7 +661,7 @@ namespace M3060_Menus
         /// </summary>
         public int LookupEnumValue(string object_name, string member_name)
         {
-            int return_value = (int)(0);
+            int return_value = 0;
             Type t = this.GetType();
 
             FieldInfo[] fi = t.GetFields(BindingFlags.Public | BindingFlags.Instance);

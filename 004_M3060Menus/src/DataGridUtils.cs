@@ -18,11 +18,9 @@ namespace M3060_Menus
         /// <returns>first visible row</returns>
         public static int GetFirstVisibleRow(DataGrid dg, Point zeroZeroCoordinates)
         {
-            DataGrid.HitTestInfo htiFirstRowLooker;
             // The point must lie inside the row area, below any column header; otherwise the hit
             // test returns row -1 even when rows exist.
-            htiFirstRowLooker = dg.HitTest(zeroZeroCoordinates.X, zeroZeroCoordinates.Y);
-            return htiFirstRowLooker.Row;
+            return dg.HitTest(zeroZeroCoordinates.X, zeroZeroCoordinates.Y).Row;
         }
 
         /// <summary>

@@ -972,7 +972,7 @@ namespace M3060_Menus
 			driver_inf.ALNEREX_CreateFile("SCL1:");
 			// The span adjustment needs no input data. The length of 1 is passed with a null
 			// buffer.
-			bytes_returned = driver_inf.ALNEREX_DeviceIoControl(IOCTL_ADJUST_SPAN_UP, null, (uint)1, null, 0);
+			bytes_returned = driver_inf.ALNEREX_DeviceIoControl(IOCTL_ADJUST_SPAN_UP, null, 1, null, 0);
 			driver_inf.ALNEREX_CloseHandle();
 		}
 
@@ -986,7 +986,7 @@ namespace M3060_Menus
 
 			driver_inf = new DriverInterface();
 			driver_inf.ALNEREX_CreateFile("SCL1:");
-			bytes_returned = driver_inf.ALNEREX_DeviceIoControl(IOCTL_ADJUST_SPAN_DOWN, null, (uint)1, null, 0);
+			bytes_returned = driver_inf.ALNEREX_DeviceIoControl(IOCTL_ADJUST_SPAN_DOWN, null, 1, null, 0);
 			driver_inf.ALNEREX_CloseHandle();
 		}
 

@@ -144,8 +144,7 @@ namespace M3060_Menus
             m_FrmEditEnum.Caption = "Where To Print?";
             m_FrmEditEnum.EnumList = ComPorts;
             m_FrmEditEnum.CurrentValue = 0;
-            DialogResult mbox_result = m_FrmEditEnum.ShowDialog();
-            if (mbox_result == DialogResult.OK)
+            if (m_FrmEditEnum.ShowDialog() == DialogResult.OK)
             {
                 // The same SerialComm instance is reused for every print, so the port from an
                 // earlier print is released before a new Init.

@@ -211,9 +211,8 @@ namespace M3060_Menus
                 msg.Init("CLEAR ALL?", M3060.Controls.MsgBox.MsgBoxButtons.YesNo,
                     M3060.Controls.MsgBox.MsgBoxIconEnumerations.Question,
                     "Are you sure you want to clear ALL Error Log Messages?", 0);
-                DialogResult hr = msg.ShowDialog();
 
-                if (hr == DialogResult.Yes)
+                if (msg.ShowDialog() == DialogResult.Yes)
                 {
                     // The old selection cannot index the refilled table, so it is cleared first.
                     selected = -1;
