@@ -280,7 +280,7 @@ namespace M3060_Menus
                         M3060.Controls.MsgBox.MsgBoxButtons.OK,
                         M3060.Controls.MsgBox.MsgBoxIconEnumerations.Error,
                         "Invalid menu dependency file",
-                        0);
+                        M3060.Controls.MsgBox.MSG_DISPLAY_NO_TIMEOUT);
                     msg_box.ShowDialog();
                     msg_box.Dispose();
                     msg_box = null;
@@ -305,7 +305,7 @@ namespace M3060_Menus
                     M3060.Controls.MsgBox.MsgBoxButtons.OK,
                     M3060.Controls.MsgBox.MsgBoxIconEnumerations.Error,
                     "Invalid menu dependency file",
-                    0);
+                    M3060.Controls.MsgBox.MSG_DISPLAY_NO_TIMEOUT);
                 msg_box.ShowDialog();
                 msg_box.Dispose();
                 msg_box = null;

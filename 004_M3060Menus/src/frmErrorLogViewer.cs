@@ -210,7 +210,7 @@ namespace M3060_Menus
                 M3060.Controls.MsgBox msg = new M3060.Controls.MsgBox();
                 msg.Init("CLEAR ALL?", M3060.Controls.MsgBox.MsgBoxButtons.YesNo,
                     M3060.Controls.MsgBox.MsgBoxIconEnumerations.Question,
-                    "Are you sure you want to clear ALL Error Log Messages?", 0);
+                    "Are you sure you want to clear ALL Error Log Messages?", M3060.Controls.MsgBox.MSG_DISPLAY_NO_TIMEOUT);
 
                 if (msg.ShowDialog() == DialogResult.Yes)
                 {

@@ -213,7 +213,7 @@ namespace M3060_Menus
                 if (!bRunning)
                 {
                     MsgBox mb = new MsgBox();
-                    mb.Init("Launch Application?", MsgBox.MsgBoxButtons.YesNo, MsgBox.MsgBoxIconEnumerations.Question, strFilename + " is not running, switch application after exiting menus?", 0);
+                    mb.Init("Launch Application?", MsgBox.MsgBoxButtons.YesNo, MsgBox.MsgBoxIconEnumerations.Question, strFilename + " is not running, switch application after exiting menus?", MsgBox.MSG_DISPLAY_NO_TIMEOUT);
                     this.ReturnDiaglogResult = mb.ShowDialog();
                     mb.Dispose();
                     mb = null;

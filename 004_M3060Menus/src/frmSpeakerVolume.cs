@@ -262,25 +262,25 @@ namespace M3060_Menus
             // the table falls to the default branch below.
             switch (m_Volume)
             {
-                case 0x00000000:
+                case (uint)VolumeLevels.VOLUME_OFF:
                     // Any value here that differs from the slider's current position raises
                     // ValueChanged. That writes the same level back to the hardware and plays the
                     // test sound while the form loads.
                     tbVolume.Value = 0;
                     break;
-                case 0xBFFFBFFF:
+                case (uint)VolumeLevels.VOLUME_LEVEL1:
                     tbVolume.Value = 1;
                     break;
-                case 0xCFFFCFFF:
+                case (uint)VolumeLevels.VOLUME_LEVEL2:
                     tbVolume.Value = 2;
                     break;
-                case 0xDFFFDFFF:
+                case (uint)VolumeLevels.VOLUME_LEVEL3:
                     tbVolume.Value = 3;
                     break;
-                case 0xEFFFEFFF:
+                case (uint)VolumeLevels.VOLUME_LEVEL4:
                     tbVolume.Value = 4;
                     break;
-                case 0xFFFFFFFF:
+                case (uint)VolumeLevels.VOLUME_LEVEL5:
                     tbVolume.Value = 5;
                     break;
                 default:
@@ -334,7 +334,7 @@ namespace M3060_Menus
             SoundInterface.SetVolume(m_Volume);
 
             // Play a sample sound so the person can hear the sound levels
-            SoundInterface.PlaySound(@"\Windows\startup.wav", IntPtr.Zero, 0x00020000);  // SND_NODEFAULT = 00020000
+            SoundInterface.PlaySound(@"\Windows\startup.wav", IntPtr.Zero, (int)SoundInterface.PlaySoundFlags.SND_FILENAME);
         }
 
         private void frmSpeakerVolume_KeyUp(object sender, KeyEventArgs e)
