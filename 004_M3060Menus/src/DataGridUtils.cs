@@ -18,11 +18,9 @@ namespace M3060_Menus
         /// <returns>first visible row</returns>
         public static int GetFirstVisibleRow(DataGrid dg, Point zeroZeroCoordinates)
         {
-            DataGrid.HitTestInfo htiFirstRowLooker;
             // The point must lie inside the row area, below any column header; otherwise the hit
             // test returns row -1 even when rows exist.
-            htiFirstRowLooker = dg.HitTest(zeroZeroCoordinates.X, zeroZeroCoordinates.Y);
-            return htiFirstRowLooker.Row;
+            return dg.HitTest(zeroZeroCoordinates.X, zeroZeroCoordinates.Y).Row;
         }
 
         /// <summary>
@@ -44,21 +42,21 @@ namespace M3060_Menus
                 // get row height
                 int rowHeight = dg.GetCellBounds(0, 0).Height;
                 // start from the top of the first row
-                int X = zeroZeroCoordinates.Y;
+                int y = zeroZeroCoordinates.Y;
                 DataGrid.HitTestInfo hti;
-                // X steps down the y axis one row height per probe. For example, a start of 20
+                // y steps down the y axis one row height per probe. For example, a start of 20
                 // with a row height of 25 probes 20, 45, 70 and so on until a probe misses.
                 while (true)
                 {
                     // look for a row below the previous one
-                    hti = dg.HitTest(zeroZeroCoordinates.X, X);
+                    hti = dg.HitTest(zeroZeroCoordinates.X, y);
                     // A partly visible last row is still hit, so it counts as visible.
                     if (hti.Row == -1) // no row found
                         break;
                     else
                         lastVisibleRow = hti.Row;
                     // start looking after this row
-                    X += rowHeight;
+                    y += rowHeight;
                 }
             }
 
