@@ -2,7 +2,7 @@
 // registry serves. It hands every call on to SQLite through Mono.Data.Sqlite (Debian package
 // libmono-sqlite4.0-cil, part of mono-complete), which loads the system's libsqlite3.so.0 (Debian
 // package libsqlite3-0) through Mono's own dllmap for "sqlite3". The .sdf file is an SQLite file.
-// Only the members that 004_M3060Menus calls are here. It translates the SQL Server Compact
+// Only the members that M3060_Menus calls are here. It translates the SQL Server Compact
 // dialect that M3060Database writes:
 // - "int IDENTITY (1,1) ... PRIMARY KEY" becomes "INTEGER ... PRIMARY KEY AUTOINCREMENT";
 // - "ALTER TABLE t ALTER COLUMN c type" rewrites the column in the table's definition, and
